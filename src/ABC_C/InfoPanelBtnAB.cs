@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace ABC_C
+{
+    public class InfoPanelBtnAB : MonoBehaviour
+    {
+        public bool selected;
+
+        public void PlayAnim()
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using System;
+using UnityEngine;
+
+public class AlertDialog : MonoBehaviour
+{
+	public Action onClose;
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace Aptitude
+{
+    public class LobbyCS : MonoBehaviour
+    {
+        public bool showBanner;
+
+        public void OnLobbyJoined()
+        {
+        }
+    }
+}

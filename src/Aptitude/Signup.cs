@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Aptitude
+{
+    public class Signup : MonoBehaviour
+    {
+    }
+}

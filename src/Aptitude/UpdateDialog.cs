@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Aptitude
+{
+    public class UpdateDialog : MonoBehaviour
+    {
+        public void Upgrade()
+        {
+        }
+    }
+}

@@ -1,0 +1,37 @@
+// Plain stand-in for the Unity engine that lets the project's code run: WWW, a real HTTP GET on a background task.
+using System;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public class WWW
+    {
+        static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+        readonly string m_Url;
+        volatile bool m_Done;
+        volatile string m_Text = "";
+
+        public WWW(string url)
+        {
+            m_Url = url;
+            Task.Run(async () =>
+            {
+                string result = "";
+                try
+                {
+                    using (HttpResponseMessage response = await s_Client.GetAsync(url))
+                        if (response.IsSuccessStatusCode) result = await response.Content.ReadAsStringAsync();
+                }
+                catch (Exception) { }
+                m_Text = result;
+                m_Done = true;
+            });
+        }
+
+        public string url => m_Url;
+        public bool isDone => m_Done;
+        // The body of a successful answer; "" before it arrives and on failure.
+        public string text => m_Done ? m_Text : "";
+    }
+}
