@@ -165,7 +165,7 @@ namespace ABC_C {
 			string time = dateDiff.TotalMilliseconds.ToString("####");
 
 			var url = serverUrlA + "playerGames?username=" + GameController.Instance.userName + "&fromDate=" + unixTime + "&toDate=" + time;
-			WWW urlP = new WWW (url);
+			WWW urlP = new WWW (SFSConnect.Url(url));
 			StartCoroutine (loadReportData(urlP));
 		}
 
@@ -263,7 +263,7 @@ namespace ABC_C {
 
 			url = serverUrlR + "playerGames?username=" + GameController.Instance.userName + "&fromDate=" + fDate + "&toDate=" + tDate;
 
-			WWW urlP = new WWW (url);
+			WWW urlP = new WWW (SFSConnect.Url(url));
 			StartCoroutine (loadReportData(urlP));
 		}
 
@@ -357,7 +357,7 @@ namespace ABC_C {
 			string serverUrlGH = "http://203.0.113.10:8090/gameserver/";
 			String url = serverUrlGH + "index?username=" + GameController.Instance.userName + "&gameName="+"AB1" +"&offset="+currentOffset;
 			Debug.Log (url);
-			WWW urlP = new WWW (url);
+			WWW urlP = new WWW (SFSConnect.Url(url));
 			StartCoroutine (loadData(urlP));
 			blocker.SetActive(true);
 		}
@@ -388,7 +388,7 @@ namespace ABC_C {
 			string strFdt = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
 			String urlT = "http://203.0.113.10:8090/gameserver/listTodayGames?username=" + GameController.Instance.userName + "&game="+"AB1"+"&time="+strFdt;
 			Debug.Log (urlT);
-			WWW urlP = new WWW (urlT);
+			WWW urlP = new WWW (SFSConnect.Url(urlT));
 			StartCoroutine (loadData(urlP));
 			blocker.SetActive(true);
 		}
@@ -658,7 +658,7 @@ namespace ABC_C {
 			TabsActivate (false, false, true, false, false);
 
 			var url = "http://203.0.113.10:8090/gameserver/" + "index?username=" + GameController.Instance.userName + "&gameName="+"AB1";
-			WWW urlP = new WWW (url);
+			WWW urlP = new WWW (SFSConnect.Url(url));
 			StartCoroutine (loadData(urlP));
 		}
 
@@ -672,7 +672,7 @@ namespace ABC_C {
 			resultCalendar.transform.GetChild (0).gameObject.SetActive (false);
 			string strFdt = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
 			String urlT = serverUrlR+"listTodayGames?username=" + GameController.Instance.userName + "&game=" + "AB1" + "&fromDate="+ fDate +"&toDate="+fDate+ "&time="+strFdt;
-			WWW urlP = new WWW (urlT);
+			WWW urlP = new WWW (SFSConnect.Url(urlT));
 			StartCoroutine (loadResult(urlP));
 		}
 
@@ -748,7 +748,7 @@ namespace ABC_C {
 			string strFdt = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
 			String urlT = "http://203.0.113.10:8090/gameserver/"+"listTodayGames?username=" + GameController.Instance.userName + "&game=" + "AB1" + "&time="+strFdt;
 
-			WWW url = new WWW(urlT);
+			WWW url = new WWW(SFSConnect.Url(urlT));
 			StartCoroutine(loadResult(url));
 
 

@@ -39,6 +39,11 @@ public class DeviceConfig
 		
 		private static SFSConnect mInstance = null;
 		/// <summary>
+		/// The host given as "-host NAME" on the command line, or null. It takes the place of the
+		/// SmartFox host and of the host of every http address (port and path stay).
+		/// </summary>
+		internal static string hostName = HostArgument(Environment.GetCommandLineArgs());
+		/// <summary>
 		/// At 2, one automatic retry follows a lost or failed connection. The next failure reports
 		/// onConnection(false).
 		/// </summary>
@@ -101,7 +106,7 @@ public class DeviceConfig
 			
 			cfg = new ConfigData();
 
-			cfg.Host = defaultHost;
+			cfg.Host = hostName ?? defaultHost;
 			cfg.Port = defaultTcpPort;
 			cfg.Zone = defaultZone;
 			cfg.Debug = false;
@@ -163,6 +168,24 @@ public class DeviceConfig
 			JsonData data = JsonMapper.ToObject (jsondata);
 
 			locationData = (data ["city"] == null) ? "NA" : (string)data ["city"];
+		}
+
+		static string HostArgument(string[] args)
+		{
+			int i = Array.IndexOf(args, "-host");
+			return (i >= 0 && i + 1 < args.Length) ? args[i + 1] : null;
+		}
+
+		/// <summary>
+		/// Returns url with its host replaced by hostName; without the setting it stays as written.
+		/// </summary>
+		internal static string Url(string url)
+		{
+			if (hostName == null)
+				return url;
+			int start = url.IndexOf("://") + 3;
+			int end = url.IndexOfAny(new char[] { ':', '/' }, start);
+			return url.Substring(0, start) + hostName + (end < 0 ? string.Empty : url.Substring(end));
 		}
 
 		public static SFSConnect Instance {

@@ -30,6 +30,11 @@ namespace Aptitude
 
         public int gameTimeR { get { return 0; } }
 
+        void Awake()
+        {
+            Instance = this;
+        }
+
         public void EnableLoginUI(bool enable) { }
         public void EnableHeader(bool enable) { }
         public void RestLoginAndLobby(bool login, bool lobby) { }

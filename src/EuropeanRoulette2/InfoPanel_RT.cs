@@ -240,7 +240,7 @@ namespace EuropeanRoulette2
 			TabsActivate (false,false, true,false,false);
 			string url = "http://203.0.113.4:8090/casinoserver/gameHistoryREST/index?username="+GameController.Instance.userName+"&gameName="+gameS.gameID;
 
-			WWW jsonData = new WWW (url);
+			WWW jsonData = new WWW (SFSConnect.Url(url));
 
 			StartCoroutine (loadData (jsonData));
 		}
@@ -256,7 +256,7 @@ namespace EuropeanRoulette2
 
 			string url = "http://203.0.113.4:8090/casinoserver/listTodayGames?username="+GameController.Instance.userName+"&game=RT1&fromDate="+fromD+"&toDate="+fromD+"&time="+ currentTimeS;
 
-			WWW jsonData = new WWW (url);
+			WWW jsonData = new WWW (SFSConnect.Url(url));
 
 			StartCoroutine (loadResult (jsonData));
 		}
@@ -311,7 +311,7 @@ namespace EuropeanRoulette2
 
 
 
-			WWW jsonData = new WWW (url);
+			WWW jsonData = new WWW (SFSConnect.Url(url));
 
 			StartCoroutine (loadResult (jsonData));
 

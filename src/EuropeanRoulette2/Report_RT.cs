@@ -74,7 +74,7 @@ namespace EuropeanRoulette2
             string toDate = timeSpan.TotalMilliseconds.ToString("####");
             string webplay = _webplay + "playerGames?username=" + GameController.Instance.userName + "&fromDate=" + fromDate + "&toDate=" + toDate;
 
-            WWW url = new WWW(webplay);
+            WWW url = new WWW(SFSConnect.Url(webplay));
             StartCoroutine(loadData(url));
         }
 
@@ -345,7 +345,7 @@ namespace EuropeanRoulette2
             {
                 string webplay = "http://203.0.113.10:8090/gameserver/index?username=" + GameController.Instance.userName + "&gameName=" + GameRoomName(k);
                 Debug.Log(webplay);
-                WWW url = new WWW(webplay);
+                WWW url = new WWW(SFSConnect.Url(webplay));
                 while (!url.isDone)
                 {
                     yield return null;
@@ -453,7 +453,7 @@ namespace EuropeanRoulette2
 
             string webplay = _webplay + "playerGames?username=" + GameController.Instance.userName + "&fromDate=" + fromDate + "&toDate=" + toDate;
 
-            WWW url = new WWW(webplay);
+            WWW url = new WWW(SFSConnect.Url(webplay));
             StartCoroutine(loadData(url));
         }
 

@@ -81,7 +81,7 @@ public class InfoPanel_LCT : MonoBehaviour {
         
         string url = "http://203.0.113.4:8090/casinoapp/gameHistoryREST/index?username=" + Aptitude.GameController.Instance.userName + "&gameName=" + gameS.gameID;
         Debug.Log(url);
-        WWW www = new WWW(url);
+        WWW www = new WWW(Aptitude.SFSConnect.Url(url));
         StartCoroutine(LoadData(www));
         gameObject.SetActive(true);
 	}

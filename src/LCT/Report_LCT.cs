@@ -81,7 +81,7 @@ namespace LCT
             string toDate = timeSpan.TotalMilliseconds.ToString("####");
           
             string url = baseURL + "gameHistoryREST/playerGames?username=" + GameController.Instance.userName + "&fromDate=" + fromDate +"&toDate="+ toDate;
-            WWW wwwApi = new WWW(url);
+            WWW wwwApi = new WWW(SFSConnect.Url(url));
             StartCoroutine(loadData(wwwApi));
         }
         Sprite JJResultProcess(string data)
@@ -365,7 +365,7 @@ namespace LCT
             {
                 string baseUrlGH = baseURL + "gameHistoryREST/index?username=" + GameController.Instance.userName + "&gameName=" + GameRoomName(i);
                 Debug.Log(baseUrlGH);
-                WWW url = new WWW(baseUrlGH);
+                WWW url = new WWW(SFSConnect.Url(baseUrlGH));
                 while (!url.isDone)
                 {
 
@@ -454,7 +454,7 @@ namespace LCT
             string filterDate = string.Empty;
            
             filterDate = baseURL + "gameHistoryREST/playerGames?username=" + GameController.Instance.userName + "&fromDate=" + date1 + "&toDate=" + date2;
-            WWW wwwApi = new WWW(filterDate);
+            WWW wwwApi = new WWW(SFSConnect.Url(filterDate));
             StartCoroutine(loadData(wwwApi));
         }
         public List<GameUtil.Bets> Sort(List<GameUtil.Bets> sortList)

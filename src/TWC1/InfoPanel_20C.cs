@@ -115,7 +115,7 @@ namespace TWC1
 
             Debug.Log(url);
 
-            WWW w = new WWW(url);
+            WWW w = new WWW(SFSConnect.Url(url));
             StartCoroutine(LoadData(w));
 
             gameObject.SetActive(true);

@@ -1,0 +1,69 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Aptitude;
+using SmartFoxServer;
+using UnityEngine;
+
+// A fresh engine, the server stand-in on loopback (its shipped users.txt, HTTP files of data/http)
+// and the main scene as the player builds it.
+public sealed class Session : IDisposable
+{
+    public static readonly string Data = Path.Combine(AppContext.BaseDirectory, "data");
+    public readonly StandInServer Server;
+
+    public Session(bool server = true, bool scene = true)
+    {
+        EngineHost.Reset();
+        EngineHost.PrefsPath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
+        SFSConnect.hostName = "127.0.0.1";
+        if (server)
+        {
+            Server = new StandInServer(Path.Combine(AppContext.BaseDirectory, "users.txt"), Path.Combine(Data, "http"));
+            Server.Start();
+        }
+        if (scene) BuildMainScene();
+    }
+
+    static void BuildMainScene()
+    {
+        new GameObject("SFSConnect").AddComponent<SFSConnect>();
+        new GameObject("UIManager").AddComponent<UIManager>();
+        new GameObject("Main Camera").AddComponent<GameController>();
+    }
+
+    // Logs in on the connection GameController opened at start; true once the lobby is joined.
+    public bool Login(string name = "player1", string password = "pass1")
+    {
+        bool lobby = false;
+        SFSConnect.Instance.onUDPInitSuccess += () => lobby = true;
+        if (!Until(() => SFSConnect.IsConnected)) return false;
+        SFSConnect.Instance.SendLoginRequest(name, password);
+        return Until(() => lobby);
+    }
+
+    public void Frames(float seconds, float step = 0.1f)
+    {
+        for (float t = 0; t < seconds; t += step) EngineHost.RunFrame(step);
+    }
+
+    // Runs frames in real time until the condition holds; false after the timeout.
+    public bool Until(Func<bool> condition, float timeoutSeconds = 10)
+    {
+        var clock = Stopwatch.StartNew();
+        while (!condition())
+        {
+            if (clock.Elapsed.TotalSeconds > timeoutSeconds) return false;
+            EngineHost.RunFrame(0.02f);
+            Thread.Sleep(5);
+        }
+        return true;
+    }
+
+    public void Dispose()
+    {
+        Server?.Stop();
+        EngineHost.Reset();
+    }
+}
