@@ -6,31 +6,30 @@ using Aptitude;
 using SmartFoxServer;
 using UnityEngine;
 
-// A fresh engine, the server stand-in on loopback (its shipped users.txt, HTTP files of data/http)
+// A fresh engine, the server stand-in on loopback (its shipped users.txt, HTTP files of data/<http>)
 // and the main scene as the player builds it.
 public sealed class Session : IDisposable
 {
     public static readonly string Data = Path.Combine(AppContext.BaseDirectory, "data");
     public readonly StandInServer Server;
 
-    public Session(bool server = true, bool scene = true)
+    public Session(bool server = true, bool scene = true, string http = "http")
     {
         EngineHost.Reset();
         EngineHost.PrefsPath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
         SFSConnect.hostName = "127.0.0.1";
         if (server)
         {
-            Server = new StandInServer(Path.Combine(AppContext.BaseDirectory, "users.txt"), Path.Combine(Data, "http"));
+            Server = new StandInServer(Path.Combine(AppContext.BaseDirectory, "users.txt"), Path.Combine(Data, http));
             Server.Start();
         }
         if (scene) BuildMainScene();
     }
 
-    static void BuildMainScene()
+    public static void BuildMainScene()
     {
-        new GameObject("SFSConnect").AddComponent<SFSConnect>();
-        new GameObject("UIManager").AddComponent<UIManager>();
-        new GameObject("Main Camera").AddComponent<GameController>();
+        Player.Scenes.RegisterAll();
+        Player.MainScene.Build();
     }
 
     // Logs in on the connection GameController opened at start; true once the lobby is joined.
@@ -61,8 +60,10 @@ public sealed class Session : IDisposable
         return true;
     }
 
+    // The client is static: it is closed first, so the next session starts unconnected.
     public void Dispose()
     {
+        if (SFSConnect.IsConnected) SFSConnect.Instance.OnApplicationQuit();
         Server?.Stop();
         EngineHost.Reset();
     }

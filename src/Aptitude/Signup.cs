@@ -1,8 +1,23 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Aptitude
 {
-    public class Signup : MonoBehaviour
-    {
-    }
+	/// <summary>
+	/// The sign-up panel, opened from the login screen.
+	/// </summary>
+	public class Signup : MonoBehaviour
+	{
+		public Button closeButton;
+
+		void Awake()
+		{
+			closeButton.onClick.AddListener(Close);
+		}
+
+		public void Close()
+		{
+			gameObject.SetActive(false);
+		}
+	}
 }

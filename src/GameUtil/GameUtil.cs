@@ -77,6 +77,16 @@ namespace GameUtil {
 
         void UpdateDoubleResponse(float bal, int betInplay, ISFSArray seatsChipsDoubeArr);
 
+        void UpdateRebetResponse(ISFSArray seats, float bal, int betInplay);
+
+        void UpdateClrSbResponse(float bal, string seat, int bet, int betInplay);
+
+        void UpdateBetArrResponse(ISFSArray bets, int betInplay, float bal);
+
+        void UpdateClrMbResponse(ISFSArray bets, float bal, int betInplay);
+
+        void UpdateRandomBetResponse(ISFSArray bets, float bal, int betInplay);
+
         void UpdateTransferPointResponse(float tPoint);
 
         void UpdateAdjustPointResponse(float aPoint);

@@ -102,6 +102,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
+        public static float Max(float a, float b) => Math.Max(a, b);
     }
 
     public static class Random

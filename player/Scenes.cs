@@ -1,0 +1,13 @@
+// Does the Unity player's part: the build settings' list of game scenes. Each game adds one line,
+// EngineHost.RegisterScene("<GameType>", <its builder>), the builder returning the scene's root.
+using UnityEngine;
+
+namespace Player
+{
+	public static class Scenes
+	{
+		public static void RegisterAll()
+		{
+		}
+	}
+}
