@@ -8,6 +8,7 @@ namespace Player
 	{
 		public static void RegisterAll()
 		{
+			EngineHost.RegisterScene("FC1", FC1Scene.Build);
 		}
 	}
 }

@@ -15,21 +15,6 @@ public class ShellTests
     static LoginController Login => UIManager.Instance.login;
     static AlertDialog Alert => UIManager.Instance.popupManager.alertDialog;
 
-    // A game screen with nothing of its own, for a room whose scene is registered by the test.
-    class TestScreen : GameScreen
-    {
-        public override void PlayMusic(Music music) { }
-        protected override void PlayResult(string luckyNumber, bool hasWin, int win, TotalWinAmount totalWin, int powerSpin) { }
-
-        public static GameObject Scene()
-        {
-            var root = new GameObject();
-            root.SetActive(false);
-            root.AddComponent<TestScreen>();
-            return root;
-        }
-    }
-
     static bool LogIn(Session s, string name = "player1", string password = "pass1")
     {
         if (!s.Until(Usable)) return false;
@@ -201,7 +186,6 @@ public class ShellTests
     {
         using (var s = new Session())
         {
-            EngineHost.RegisterScene("FC1", TestScreen.Scene);
             Assert.True(LogIn(s));
             Assert.True(InLobby(s));
             TextWriter stdout = Console.Out;
@@ -220,7 +204,7 @@ public class ShellTests
             Assert.True(s.Until(() => UI.game != null));
             Assert.False(UI.frontPanel.activeSelf);
             Assert.Equal(GameType.FC1, UI.gameType);
-            Assert.Equal("FC1", UI.game.GetComponent<TestScreen>().gameID);
+            Assert.Equal("FC1", UI.game.GetComponent<GameScreen>().gameID);
             Assert.True(s.Until(() => s.Server.Requests.Any(r => r.Cmd == "spawnMe" && r.Room == "FC1")));
             Assert.Contains(s.Server.Requests, r => r.Cmd == "join_room" && r.Json.Contains("\"game_type\":\"D\",\"counter\":\"1\""));
 
@@ -253,8 +237,7 @@ public class ShellTests
         foreach (bool stop in new[] { true, false })
             using (var s = new Session())
             {
-                EngineHost.RegisterScene("FC1", TestScreen.Scene);
-                Assert.True(LogIn(s));
+                    Assert.True(LogIn(s));
                 Assert.True(InLobby(s));
                 Click("FC1");
                 Assert.True(s.Until(() => UI.game != null));
