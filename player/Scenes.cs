@@ -9,6 +9,7 @@ namespace Player
 		public static void RegisterAll()
 		{
 			EngineHost.RegisterScene("FC1", FC1Scene.Build);
+			EngineHost.RegisterScene("TWC1", TWC1Scene.Build);
 		}
 	}
 }

@@ -169,7 +169,7 @@ public class SfsTests
             var www = new WWW(SFSConnect.Url("http://203.0.113.4:8090/service/gameHistoryREST/index?username=player1&gameName=TWC1"));
             Assert.True(s.Until(() => www.isDone));
             JsonData page = JsonMapper.ToObject(www.text);
-            Assert.Equal(1, (int)page["totalCount"]);
+            Assert.Equal(2, (int)page["totalCount"]);
             Assert.Equal(40.5, (double)page["data"][0]["winChips"]);
             Assert.Equal(10.0, (double)page["data"][0]["bets"][0]["chips"]);
             JsonData groups = JsonMapper.ToObject("[[{\"cancelled\":true}],[]]");
