@@ -11,6 +11,7 @@ namespace Player
 			EngineHost.RegisterScene("FC1", FC1Scene.Build);
 			EngineHost.RegisterScene("TWC1", TWC1Scene.Build);
 			foreach (string name in new[] { "DALVORA_1", "DALVORA_2" }) EngineHost.RegisterScene(name, LCTScene.Build);
+			foreach (string rt in new[] { "RT1", "RT2" }) EngineHost.RegisterScene(rt, RTScene.Build);
 		}
 	}
 }

@@ -525,6 +525,7 @@ namespace EuropeanRoulette2
 				gamehistory.GetComponent<RectTransform> ().localScale = new Vector3 (1, 1, 1);
 				gamehistory.transform.localPosition = new Vector3 (600, -(i * gamehistory.GetComponent<RectTransform>().sizeDelta.y)-((i*10))-45, 0);
 				gamehistory.name = i +"H";
+				gamehistory.GetComponent<Button> ().onClick.AddListener (() => GHClicked (gamehistory.name));
 				i++;
 			}
 			if (playTotalT) 

@@ -27,11 +27,13 @@ namespace EuropeanRoulette2
         }
 
         /// <summary>
-        /// The wheel image is aligned first so both objects turn together, one full turn every
-        /// `speed` seconds. StopWheelSpin cancels both tweens.
+        /// A running turn is cancelled and the wheel image aligned first so both objects turn
+        /// together, one full turn every `speed` seconds. StopWheelSpin cancels both tweens.
         /// </summary>
         public void StartWheelSpin(int speed)
         {
+            LeanTween.cancel(this.gameObject);
+            LeanTween.cancel(wheelImage);
             wheelImage.transform.rotation = this.transform.rotation;
             LeanTween.rotateAroundLocal(this.gameObject, Vector3.back, 360, speed).setLoopType(LeanTweenType.animationCurve);
             LeanTween.rotateAroundLocal(wheelImage, Vector3.back, 360, speed).setLoopType(LeanTweenType.animationCurve);

@@ -103,6 +103,13 @@ namespace UnityEngine
     {
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
         public static float Max(float a, float b) => Math.Max(a, b);
+        public static float Min(float a, float b) => Math.Min(a, b);
+        public const float Deg2Rad = (float)(Math.PI / 180.0);
+        public static float Sin(float f) => (float)Math.Sin(f);
+        public static float Cos(float f) => (float)Math.Cos(f);
+        public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
+        public static float MoveTowards(float current, float target, float maxDelta)
+            => Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
     }
 
     public static class Random
