@@ -12,6 +12,7 @@ namespace Player
 			EngineHost.RegisterScene("TWC1", TWC1Scene.Build);
 			foreach (string name in new[] { "DALVORA_1", "DALVORA_2" }) EngineHost.RegisterScene(name, LCTScene.Build);
 			foreach (string rt in new[] { "RT1", "RT2" }) EngineHost.RegisterScene(rt, RTScene.Build);
+			EngineHost.RegisterScene("ABC_C1", ABCScene.Build);
 		}
 	}
 }

@@ -389,8 +389,8 @@ namespace ABC_C {
 			String urlT = "http://203.0.113.10:8090/gameserver/listTodayGames?username=" + GameController.Instance.userName + "&game="+"AB1"+"&time="+strFdt;
 			Debug.Log (urlT);
 			WWW urlP = new WWW (SFSConnect.Url(urlT));
-			StartCoroutine (loadData(urlP));
-			blocker.SetActive(true);
+			StartCoroutine (loadResult(urlP));
+			resultBlocker.SetActive(true);
 		}
 
 		public void OnRulesPressed() {
@@ -562,7 +562,7 @@ namespace ABC_C {
 				}
 				#endregion
 
-				GameHistory gh = new GameHistory(gId, pCs, wCs, LN);
+				GameHistory gh = new GameHistory(pCs, wCs, gId, PSV, LN, BS, BD, BT, GroupBets, spoint, ePoint);
 				GameController.Instance.gameHistory.Add(gh);
 			}
 
@@ -764,6 +764,7 @@ namespace ABC_C {
 			historyBtn.GetComponent<InfoPanelBtnAB>().selected = false;
 			resultBtn.GetComponent<InfoPanelBtnAB>().selected = true;
 			reportBtn.GetComponent<InfoPanelBtnAB>().selected = false;
+			paySlipBtn.GetComponent<InfoPanelBtnAB>().selected = false;
 
 			rulesBtn.GetComponent<InfoPanelBtnAB>().PlayAnim();
 			historyBtn.GetComponent<InfoPanelBtnAB>().PlayAnim();
