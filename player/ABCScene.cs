@@ -32,7 +32,6 @@ namespace Player
 			panel.gameHistoryCont.transform.SetParent(panel.historyTab.transform, false);
 			panel.resultCont.transform.SetParent(panel.resultTab.transform, false);
 			panel.betDetailsConstant.transform.SetParent(panel.betDetailsTab.transform, false);
-			panel.gameHistoryPrefab.AddComponent<HistoryItemAB>();
 			var prefabs = new GameObject("Prefabs");
 			prefabs.SetActive(false);
 			prefabs.transform.SetParent(root.transform, false);

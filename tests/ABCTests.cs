@@ -5,7 +5,6 @@ using System.Linq;
 using ABC_C;
 using Aptitude;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -122,7 +121,7 @@ public class ABCTests
             Assert.True(s.Until(() => p.pageNumberTxt.text == "2" && !p.blocker.activeSelf));
             Assert.True(!p.increaseBtn.interactable && p.decreaseBtn.interactable);
             Assert.True(s.Until(() => Rows(p.gameHistoryCont).Count == 2));
-            Rows(p.gameHistoryCont)[0].GetComponent<HistoryItemAB>().OnPointerClick(new PointerEventData(EventSystem.current));
+            Rows(p.gameHistoryCont)[0].GetComponent<Button>().onClick.Invoke();
             Assert.True(p.detailsBtn.interactable);
             p.DetailsPressed();
             Assert.Equal(new[] { "A1D", "B2D", "123D" }, Rows(p.betDetailsConstant).Select(r => r.name));

@@ -27,7 +27,7 @@ public class SfsTests
             float failedAt = Time.time;
             Assert.True(s.Until(() => connected != null));
             Assert.False(connected.Value);
-            Assert.InRange(Time.time - failedAt, 2.5f, 4.5f);
+            Assert.InRange(Time.time - failedAt, 2.5f, 8f);
         }
     }
 

@@ -1050,6 +1050,7 @@ namespace ABC_C {
 				historyItem.GetComponent<RectTransform>().localScale = new Vector3 (1,1,1);
 				historyItem.transform.localPosition = new Vector3 (-10,-((sno * historyItem.GetComponent<RectTransform> ().sizeDelta.y) + (sno * 10)),0);
 				historyItem.name = sno + "H";
+				historyItem.GetComponent<Button> ().onClick.AddListener (() => GHClicked (historyItem.name));
 				sno++;
 			}
 

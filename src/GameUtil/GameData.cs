@@ -3,26 +3,24 @@ using System.Collections.Generic;
 namespace GameUtil
 {
     /// <summary>
-    /// One ticket or history row. gameId, luckyNo, ticketTime and DrawTime are never null, so a
-    /// row can always be shown.
+    /// One ticket of this session or one row of the server's game history.
     /// </summary>
     public class GameHistory
     {
         public string gameId;
         public int playedChips;
         public double winChips;
-        public string luckyNo = string.Empty;
+        public string luckyNo;
         public int bonusSpinVal;
         public double startChip;
         public double endChip;
         public int ticketId;
-        public bool claimed;
-        public string ticketTime = string.Empty;
-        public string DrawTime = string.Empty;
-        public List<Bets> BetS = new List<Bets>();
-        public List<Bets> BetD = new List<Bets>();
-        public List<Bets> BetT = new List<Bets>();
-        public List<GroupBets> GroupBs = new List<GroupBets>();
+        public string ticketTime;
+        public string DrawTime;
+        public List<Bets> BetS;
+        public List<Bets> BetD;
+        public List<Bets> BetT;
+        public List<GroupBets> GroupBs;
 
         /// <summary>
         /// A ticket saved in this session, with its seats split into single, double, triple and
@@ -33,7 +31,6 @@ namespace GameUtil
             this.gameId = gameId;
             this.playedChips = playedChips;
             this.winChips = winChips;
-            this.claimed = claimed;
             this.ticketId = ticketId;
             BetS = betS;
             BetD = betD;
@@ -65,17 +62,6 @@ namespace GameUtil
             this.endChip = endChip;
             this.ticketTime = ticketTime;
             DrawTime = drawTime;
-        }
-
-        /// <summary>
-        /// A short history row without bets.
-        /// </summary>
-        public GameHistory(string gameId, int playedChips, int winChips, string luckyNo)
-        {
-            this.gameId = gameId;
-            this.playedChips = playedChips;
-            this.winChips = winChips;
-            this.luckyNo = luckyNo;
         }
     }
 
@@ -143,21 +129,16 @@ namespace GameUtil
         }
     }
 
+    /// <summary>
+    /// The player's bets of the running round, as init gives them.
+    /// </summary>
     public class PreviousSpinDetails
     {
-        public bool claimed;
-        public int unClaimedChips;
         public List<BetDetails> bets;
-        public long gameId;
-        public long lastGameId;
 
         public PreviousSpinDetails(bool claimed, int unClaimedChips, List<BetDetails> bets, long gameId, long lastGameId)
         {
-            this.claimed = claimed;
-            this.unClaimedChips = unClaimedChips;
             this.bets = bets;
-            this.gameId = gameId;
-            this.lastGameId = lastGameId;
         }
     }
 
@@ -180,7 +161,6 @@ namespace GameUtil
     {
         public string spinNo;
         public int secs;
-        public string spinID;
         public string nextSpin;
         public string cardData;
 
@@ -188,7 +168,6 @@ namespace GameUtil
         {
             this.spinNo = spinNo;
             this.secs = secs;
-            this.spinID = spinID;
             this.nextSpin = nextSpin;
             this.cardData = cardData;
         }

@@ -89,13 +89,15 @@ namespace Sfs2X
 			new Thread(() => Run(cfg.Host, cfg.Port)) { IsBackground = true, Name = "Sfs2X connection" }.Start();
 		}
 
-		/// <summary>Closes the connection; CONNECTION_LOST {reason:"manual"} follows.</summary>
+		/// <summary>Closes the connection, so IsConnected is false at once; CONNECTION_LOST
+		/// {reason:"manual"} follows.</summary>
 		public void Disconnect()
 		{
 			lock (sync)
 			{
 				if (tcp == null) return;
 				manualDisconnect = true;
+				connected = false;
 				tcp.Close();
 			}
 		}
