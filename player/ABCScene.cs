@@ -27,6 +27,7 @@ namespace Player
 
 			InfoPanelAB panel = game.infoPanel;
 			panel.currentpageNumber = 1;
+			panel.resultImages = new Sprite[0];
 			foreach (GameObject cont in new[] { panel.singlePaySlipCont, panel.doublePaySlipCont, panel.triplePaySlipCont })
 				cont.transform.SetParent(panel.payCheckTab.transform, false);
 			panel.gameHistoryCont.transform.SetParent(panel.historyTab.transform, false);

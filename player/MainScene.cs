@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using Aptitude;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace Player
 {
@@ -29,11 +30,19 @@ namespace Player
 			ui.lobby.transform.SetParent(ui.frontPanel.transform, false);
 			ui.lobby.AddComponent<LobbyCS>().roomButton.gameObject.SetActive(false);
 			ui.updateDialog.AddComponent<UpdateDialog>();
-			ui.networkErrorPanel.AddComponent<NetworkErrorPanel>();
+			ui.networkErrorPanel.AddComponent<NetworkErrorPanel>().alertDialog.messageTxt.text = "Unable to connect to the server.";
 			// One sign-up panel: UIManager.signupPanel, which LoginController.singupPanel names too.
 			Object.Destroy(ui.login.singupPanel.gameObject);
 			ui.login.singupPanel = ui.signupPanel.AddComponent<Signup>();
 			ui.popupManager.messageTxt.transform.SetParent(ui.popupManager.messagePopup.transform, false);
+			var closeButton = new GameObject("closeButton").AddComponent<Button>();
+			closeButton.transform.SetParent(ui.popupManager.messagePopup.transform, false);
+			closeButton.onClick.AddListener(ui.popupManager.messagePopup.OnClose);
+			// Tab goes down the dialog's fields in their order on screen; buttons and toggles are no input fields.
+			PasswordDialog dialog = ui.passwordDialog;
+			dialog.curPassword.transform.SetSiblingIndex(0);
+			foreach (Selectable s in new Selectable[] { ui.login.loginButton, ui.login.rememberMe, dialog.changeButton, dialog.cancelButton })
+				s.gameObject.blank = false;
 			foreach (GameObject hidden in new[] { ui.lobby, ui.header.gameObject, ui.retryConPanel, ui.networkErrorPanel, ui.signupPanel,
 				ui.updateDialog, ui.passwordDialog.gameObject, ui.popupManager.alertDialog.gameObject, ui.popupManager.messagePopup.gameObject, ui.login.loader })
 				hidden.SetActive(false);

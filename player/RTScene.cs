@@ -53,6 +53,7 @@ namespace Player
 
 			game.windialog.gameObject.SetActive(false);
 			game.infoPanel.resultImages = new Sprite[0];
+			game.infoPanel.detailsBtn.interactable = false;
 			var prefabs = new GameObject("Prefabs");
 			prefabs.SetActive(false);
 			prefabs.transform.SetParent(root.transform, false);

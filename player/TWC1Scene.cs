@@ -48,8 +48,9 @@ namespace Player
 			}).ToArray();
 
 			InfoPanel_20C info = game.infoPanel;
-			foreach (Component c in new Component[] { info.gameHistoryCont.transform, info.playTotalT, info.wonTotalT, info.endPTotalT })
+			foreach (Component c in new Component[] { info.gameHistoryCont.transform, info.playTotalT, info.wonTotalT, info.endPTotalT, info.historyloadingpanel.transform })
 				c.transform.SetParent(info.historyPanel.transform, false);
+			info.resultCont.transform.SetParent(info.resultPanel.transform, false);
 			var prefabs = new GameObject("prefabs");
 			prefabs.SetActive(false);
 			prefabs.transform.SetParent(root.transform, false);

@@ -72,9 +72,11 @@ public class ABCTests
             Assert.Equal("15 2", g.timerTxt.text + " " + g.seatBetDict.Count);
             Step(s, "lucky {'psv':1,'psa':false,'tc':'KH 3S 5D KS','win':40,'single_bet_won':0,'double_bet_won':0,'triple_bet_won':0,'andhar_bet_won':40,'bahar_bet_won':0,'balance':5040,'gid':78,'lucky_nos':[{'time':'10:10','lucky_no':'A','bonus':1}],'bet':30}",
                 () => g.cardTxt.text == "KH 3S 5D KS");
-            Assert.Equal("40 0 5000", g.andarWinTxt.text + " " + g.baharWinTxt.text + " " + g.balanceTxt.text);
+            Assert.Equal("40 0 5000 0", g.andarWinTxt.text + " " + g.baharWinTxt.text + " " + g.balanceTxt.text + " " + g.timerTxt.text);
+            // A balance that comes while the result plays is the one it shows.
+            Step(s, "claim_today_tickets {'balance':5140}", () => g.balanceTxt.text == "5140");
             s.Frames(2.2f);
-            Assert.Equal("5040 40 A ", g.balanceTxt.text + " " + g.winTxt.text + " " + g.historyTxts[0].text + " " + g.historyTxts[1].text);
+            Assert.Equal("5140 40 A ", g.balanceTxt.text + " " + g.winTxt.text + " " + g.historyTxts[0].text + " " + g.historyTxts[1].text);
             Assert.Contains(g.audioManager.winClip, g.audioManager.effectsAudioSource.played);
 
             Step(s, "bet_saved {'bet_data':{'game_id':78,'ticket_id':501,'next_spin':'10:15','ticket_time':'10:11','seats':[{'seat':'A1','chips':10,'groupId':'A'}]},'balance':5030,'ticket_id':501,'next_spin':'10:15'}", () => g.tickets.Count == 1);

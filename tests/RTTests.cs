@@ -115,6 +115,7 @@ public class RTTests
             Assert.Equal(new[] { game.audioManager.winClip }, game.audioManager.effectsAudioSource.played);
             Assert.True(game.windialog.gameObject.activeSelf);
             Assert.Equal("360 360", Join(game.windialog.winTxt, game.winTxt));
+            Assert.Equal("17 t", Join(game.scoreCard.gamePlayHis[0].GetChild(0).GetComponent<Text>(), game.scoreCard.gamePlayHis[0].GetChild(1).GetComponent<Text>()));
             float z = game.wheel.transform.localEulerAngles.z;
             s.Frames(1, 0.02f);
             Assert.InRange((z - game.wheel.transform.localEulerAngles.z + 360) % 360, 70, 76);

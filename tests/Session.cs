@@ -22,6 +22,8 @@ public sealed class Session : IDisposable
         {
             Server = new StandInServer(Path.Combine(AppContext.BaseDirectory, "users.txt"), Path.Combine(Data, http));
             Server.Start();
+            // Pings go unanswered unless a test sets a lag, so no lag comes off a game's timer by chance.
+            Server.Operator("lag 600000");
         }
         if (scene) BuildMainScene();
     }
@@ -47,17 +49,18 @@ public sealed class Session : IDisposable
         for (float t = 0; t < seconds; t += step) EngineHost.RunFrame(step);
     }
 
-    // Runs frames in real time until the condition holds; false after the timeout.
+    // Runs frames in real time, at least one (as the player runs one between commands), until the
+    // condition holds; false after the timeout.
     public bool Until(Func<bool> condition, float timeoutSeconds = 10)
     {
         var clock = Stopwatch.StartNew();
-        while (!condition())
+        while (true)
         {
-            if (clock.Elapsed.TotalSeconds > timeoutSeconds) return false;
             EngineHost.RunFrame(0.02f);
+            if (condition()) return true;
+            if (clock.Elapsed.TotalSeconds > timeoutSeconds) return false;
             Thread.Sleep(5);
         }
-        return true;
     }
 
     // The client is static: it is closed first, so the next session starts unconnected.

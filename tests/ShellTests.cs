@@ -146,6 +146,8 @@ public class ShellTests
             dialog.EnablePanel(true, PassPanelState.NORMAL);
             Change(dialog, "new3", "newer3", "newer3");
             Assert.True(s.Until(() => s.Server.Requests.Any(r => r.Cmd == "password_change" && r.Json.Contains("newer3"))));
+            s.Server.Operator("password_change {\"message\":\"Password changed\"}");
+            Assert.True(s.Until(() => Alert.messageTxt.text == "Password changed" && Alert.gameObject.activeSelf));
         }
     }
 
@@ -221,13 +223,21 @@ public class ShellTests
     {
         using (var s = new Session())
         {
-            Assert.True(LogIn(s));
+            Assert.True(LogIn(s, "player2", "pass2"));
             Assert.True(InLobby(s));
+            Click("FC1");
+            Assert.True(s.Until(() => UI.game != null));
             s.Server.Operator("drop");
             Assert.True(s.Until(() => UI.retryConPanel.activeSelf && Login.gameObject.activeInHierarchy && !UI.lobby.activeSelf));
             Assert.True(s.Until(() => !UI.retryConPanel.activeSelf));
+            // Another user's lobby has only that user's rooms; the game left open by the drop gives way.
             Assert.True(LogIn(s));
             Assert.True(InLobby(s));
+            s.Frames(0.1f);
+            Assert.Equal(6, Rooms.childCount);
+            Click("FC1");
+            s.Frames(0.1f);
+            Assert.Single(EngineHost.Roots, r => r && r.name == "FC1");
         }
     }
 
@@ -244,7 +254,17 @@ public class ShellTests
                 s.Server.Operator("current_time {\"sec\":30}");
                 Assert.True(s.Until(() => UI.gameTimeR > 0));
                 if (stop) s.Server.Operator("stop");
-                else SFSConnect.Instance.onPingPong(6000);
+                else
+                {
+                    // The round's first ping takes its lag off the timer; the next round checks again.
+                    SFSConnect.Instance.onPingPong(1500);
+                    Assert.Equal(28, UI.gameTimeR);
+                    SFSConnect.Instance.onPingPong(6000);
+                    Assert.False(Alert.gameObject.activeSelf);
+                    s.Server.Operator("reset {\"rules\":\"r\",\"single_bet_limit\":1,\"double_bet_limit\":1,\"triple_bet_limit\":1,\"spin_no\":2,\"sec\":30,\"game_id\":2,\"next_spin\":\"\",\"lucky_no\":\"3\"}");
+                    Assert.True(s.Until(() => UI.gameTimeR == 30));
+                    SFSConnect.Instance.onPingPong(6000);
+                }
                 Assert.True(s.Until(() => Alert.gameObject.activeSelf));
                 Assert.True(UI.retryConPanel.activeSelf && Login.gameObject.activeInHierarchy);
                 Assert.False(EngineHost.QuitRequested);

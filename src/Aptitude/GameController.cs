@@ -681,11 +681,12 @@ namespace Aptitude{
 		}
 
 		/// <summary>
-		/// rooms is a comma-separated list. Names are appended to assginedGames, and entries from
-		/// earlier lobby loads stay in the list.
+		/// rooms is a comma-separated list; its names replace those of an earlier login in
+		/// assginedGames.
 		/// </summary>
 		void OnLobbyDataRecieved(string username, string balance, string rooms,DeviceConfig deviceConfig){
 			string[] games = rooms.Split (',');
+			assginedGames.Clear ();
 			foreach (string game in games) {
 				assginedGames.Add (game);
 			}

@@ -59,6 +59,20 @@ namespace Aptitude
 			currentDate = new DateTime(long.Parse(PlayerPrefs.GetString("currentDate", "0")));
 		}
 
+		void Start()
+		{
+			SFSConnect.Instance.onExtensionResponse += OnExtensionResponse;
+		}
+
+		/// <summary>
+		/// The server's answer to a password change made while logged in: its message.
+		/// </summary>
+		void OnExtensionResponse(string cmd, ISFSObject dt)
+		{
+			if (cmd == "password_change")
+				ShowPopup(PopupManager.PopupType.ALERT, dt.GetText("message"));
+		}
+
 		public void EnableLoginUI(bool enable)
 		{
 			login.EnableLoginUI(enable);
@@ -104,10 +118,13 @@ namespace Aptitude
 		}
 
 		/// <summary>
-		/// Loads the scene named after the game type; if it loaded, its root's screen is started.
+		/// Unloads a game still open (a lost connection leaves it), then loads the scene named after
+		/// the game type; if it loaded, its root's screen is started.
 		/// </summary>
 		public void SwitchGame(GameType type, string roomName)
 		{
+			if (game != null)
+				UnloadGameScene(game.name);
 			SceneManager.LoadScene(type.ToString(), LoadSceneMode.Additive);
 			GameObject root = GameObject.Find("/" + type);
 			if (root == null)
@@ -119,10 +136,15 @@ namespace Aptitude
 			screen.InitGame(roomName, deviceType);
 		}
 
+		/// <summary>
+		/// The game is hidden at once; its scene is gone at the end of the frame.
+		/// </summary>
 		public void UnloadGameScene(string sceneName)
 		{
-			if (game != null)
+			if (game != null) {
+				game.SetActive(false);
 				SceneManager.UnloadSceneAsync(sceneName);
+			}
 			game = null;
 			gameType = GameType.NO_GAME;
 			screen = null;

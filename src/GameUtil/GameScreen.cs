@@ -40,6 +40,7 @@ namespace GameUtil
         public List<GameHistory> tickets = new List<GameHistory>();
         float timeLeft;
         float resultBalance;
+        bool resultPending;
 
         public int gameTimeR { get { return Mathf.CeilToInt(timeLeft); } }
 
@@ -78,10 +79,14 @@ namespace GameUtil
         }
 
         /// <summary>
-        /// The win, the balance after it and the history, once the screen has played the result.
+        /// The win, the balance after it and the history, once the screen has played the result;
+        /// the next round's reset shows them if the screen has not yet.
         /// </summary>
         protected void ShowResult()
         {
+            if (!resultPending)
+                return;
+            resultPending = false;
             balance = resultBalance;
             ShowBalance();
             winTxt.text = winAmount.ToString();
@@ -89,8 +94,12 @@ namespace GameUtil
             gameState = GameState.SHOWING_RESULT;
         }
 
+        /// <summary>
+        /// A balance shown after the lucky reply is the one the result shows too.
+        /// </summary>
         void ShowBalance()
         {
+            resultBalance = balance;
             balanceTxt.text = ((int)balance).ToString();
             inPlayTxt.text = inPlay.ToString();
             UIManager.Instance.header.UpdateBalChip((int)balance);
@@ -114,6 +123,7 @@ namespace GameUtil
 
         public void InitGame(string gameID, GameDeviceType gType)
         {
+            GameController.Instance.lagProcessed = false;
             this.gameID = gameID;
             deviceType = gType;
             GameController.Instance.AddListener();
@@ -166,7 +176,7 @@ namespace GameUtil
             seatBetDict.Clear();
             foreach (BetDetails bet in previousSD.bets)
             {
-                seatBetDict[bet.grpId == string.Empty ? bet.seats : bet.grpId] = bet.chips;
+                seatBetDict[bet.seats] = bet.chips;
             }
             gameState = gameStarted ? GameState.COUNTDOWN : GameState.INITIATED;
             SetTimer(gameTime);
@@ -192,9 +202,10 @@ namespace GameUtil
             this.winAmount = (int)winAmount;
             this.spinHistory = spinHistory;
             resultBalance = bal;
+            resultPending = true;
             powerSpinMode = powerSpinM;
             powerSpinValue = powerSpinV;
-            timeLeft = 0f;
+            SetTimer(0);
             gameState = GameState.SPINNING;
             UpdateStatusMsg("Result " + luckyNumber);
             PlayResult(luckyNumber, hasWin, (int)winAmount, TWA, powerSpinV);
@@ -215,8 +226,13 @@ namespace GameUtil
             powerSpinValue = powerValue;
         }
 
+        /// <summary>
+        /// The next round; its first ping checks the lag again.
+        /// </summary>
         public virtual void UpdateResetResponse(ResetData rData, string spinID)
         {
+            ShowResult();
+            GameController.Instance.lagProcessed = false;
             seatBetDict.Clear();
             inPlay = 0;
             spinNo = rData.spinNo;
@@ -228,6 +244,7 @@ namespace GameUtil
             SetTimer(rData.secs);
             ShowBalance();
             UpdateStatusMsg("Place your bets");
+            ShowLastResult(rData.cardData);
         }
 
         public void UpdateBetSavedResponse(GameHistory ticketData, float balance, string ticketID, string nextSpinHis)
@@ -325,11 +342,12 @@ namespace GameUtil
         }
 
         /// <summary>
-        /// One seat's bet as it now stands.
+        /// One seat's bet as it now stands, when the reply names the seat.
         /// </summary>
         public void UpdateBettingResponse(ISFSObject dt, float bal, int betInplay)
         {
-            seatBetDict[dt.GetText("seat")] = dt.GetInt("chips");
+            if (dt.ContainsKey("seat"))
+                seatBetDict[dt.GetText("seat")] = dt.GetInt("chips");
             UpdateBetResponse(bal, betInplay);
         }
 

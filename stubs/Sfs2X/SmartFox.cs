@@ -164,8 +164,7 @@ namespace Sfs2X
 				string line;
 				while ((line = reader.ReadLine()) != null) Receive(line);
 			}
-			catch (IOException) { }
-			catch (ObjectDisposedException) { }
+			catch (Exception) { }   // closed by either side
 
 			bool manual;
 			lock (sync)

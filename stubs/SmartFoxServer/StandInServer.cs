@@ -59,7 +59,7 @@ namespace SmartFoxServer
 		readonly object gate = new object(), printLock = new object();
 		readonly string httpRoot, usersFile;
 		TcpListener listener;
-		HttpListener http;
+		readonly List<TcpListener> http = new List<TcpListener>();
 		volatile int lagMs;
 
 		public event Action<string> Output;
@@ -94,10 +94,14 @@ namespace SmartFoxServer
 			listener.Start();
 			new Thread(AcceptLoop) { IsBackground = true, Name = "SFS accept" }.Start();
 
-			http = new HttpListener();
-			foreach (int port in HttpPorts) http.Prefixes.Add("http://127.0.0.1:" + port + "/");
-			http.Start();
-			new Thread(HttpLoop) { IsBackground = true, Name = "HTTP" }.Start();
+			foreach (int port in HttpPorts)
+			{
+				var h = new TcpListener(IPAddress.Loopback, port);
+				h.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+				h.Start();
+				http.Add(h);
+				new Thread(() => HttpLoop(h)) { IsBackground = true, Name = "HTTP" }.Start();
+			}
 
 			Print("listening on 127.0.0.1:" + SfsPort + " (SmartFox) and :" + string.Join(", :", HttpPorts) +
 				" (HTTP from " + (httpRoot ?? "nowhere") + "); users from " + usersFile);
@@ -106,7 +110,7 @@ namespace SmartFoxServer
 		public void Stop()
 		{
 			listener?.Stop();
-			http?.Close();
+			foreach (var h in http) h.Stop();
 			lock (gate) foreach (var s in sessions.ToArray()) s.Tcp.Close();
 		}
 
@@ -166,15 +170,18 @@ namespace SmartFoxServer
 			while (true)
 			{
 				TcpClient client;
+				Session s;
 				try { client = listener.AcceptTcpClient(); }
-				catch (SocketException) { return; }
-				catch (ObjectDisposedException) { return; }
-				catch (InvalidOperationException) { return; }
-				var s = new Session
+				catch (Exception) { return; }   // stopped
+				try
 				{
-					Tcp = client,
-					Writer = new StreamWriter(client.GetStream(), new UTF8Encoding(false)) { NewLine = "\n", AutoFlush = true },
-				};
+					s = new Session
+					{
+						Tcp = client,
+						Writer = new StreamWriter(client.GetStream(), new UTF8Encoding(false)) { NewLine = "\n", AutoFlush = true },
+					};
+				}
+				catch (Exception) { continue; }   // the client left at once
 				lock (gate) sessions.Add(s);
 				new Thread(() => SessionLoop(s)) { IsBackground = true, Name = "SFS session" }.Start();
 			}
@@ -195,8 +202,7 @@ namespace SmartFoxServer
 					}
 				}
 			}
-			catch (IOException) { }
-			catch (ObjectDisposedException) { }
+			catch (Exception) { }   // the connection closed or the server stopped under this session
 			string who;
 			lock (gate)
 			{
@@ -324,34 +330,37 @@ namespace SmartFoxServer
 			Print(s.User.Name + " left " + room);
 		}
 
-		void HttpLoop()
+		void HttpLoop(TcpListener h)
 		{
 			while (true)
 			{
-				HttpListenerContext ctx;
-				try { ctx = http.GetContext(); }
-				catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is InvalidOperationException) { return; }
-				try { Serve(ctx); }
-				catch (Exception e) when (e is HttpListenerException || e is IOException) { }
+				TcpClient client;
+				try { client = h.AcceptTcpClient(); }
+				catch (Exception) { return; }   // stopped
+				try { using (client) Serve(client.GetStream()); }
+				catch (Exception) { }   // the client left mid-answer
 			}
 		}
 
-		/// <summary>GET answers the file at the URL's path under the http folder plus ".json"
-		/// (query ignored); anything else is 404.</summary>
-		void Serve(HttpListenerContext ctx)
+		/// <summary>HTTP/1.1, one request a connection: GET answers the file at the URL's path under
+		/// the http folder plus ".json" (query ignored); anything else is 404.</summary>
+		void Serve(NetworkStream stream)
 		{
-			string path = Uri.UnescapeDataString(ctx.Request.Url.AbsolutePath);
+			var reader = new StreamReader(stream, Encoding.ASCII);
+			string[] request = (reader.ReadLine() ?? "").Split(' ');
+			while (!string.IsNullOrEmpty(reader.ReadLine())) { }   // headers
+			string target = request.Length > 1 ? request[1] : "/";
+			int q = target.IndexOf('?');
+			string path = Uri.UnescapeDataString(q < 0 ? target : target.Substring(0, q));
 			string file = httpRoot == null ? null : Path.GetFullPath(Path.Combine(httpRoot, path.TrimStart('/') + ".json"));
-			bool found = ctx.Request.HttpMethod == "GET" && file != null &&
+			bool found = request[0] == "GET" && file != null &&
 				file.StartsWith(httpRoot + Path.DirectorySeparatorChar, StringComparison.Ordinal) && File.Exists(file);
-			var res = ctx.Response;
-			res.StatusCode = found ? 200 : 404;
 			byte[] body = found ? File.ReadAllBytes(file) : Encoding.UTF8.GetBytes("not found");
-			res.ContentType = found ? "application/json; charset=utf-8" : "text/plain";
-			res.ContentLength64 = body.Length;
-			res.OutputStream.Write(body, 0, body.Length);
-			res.Close();
-			Print(ctx.Request.HttpMethod + " " + ctx.Request.Url.PathAndQuery + " " + res.StatusCode);
+			string head = "HTTP/1.1 " + (found ? "200 OK" : "404 Not Found") + "\r\nContent-Type: " +
+				(found ? "application/json; charset=utf-8" : "text/plain") + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n";
+			stream.Write(Encoding.ASCII.GetBytes(head));
+			stream.Write(body);
+			Print(request[0] + " " + target + " " + (found ? 200 : 404));
 		}
 
 		void Send(Session s, JsonObject msg)

@@ -13,7 +13,7 @@ namespace UnityEngine
 {
     public static class EngineHost
     {
-        static string s_PrefsPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "unity-stand-in", "PlayerPrefs.txt");
+        static string s_PrefsPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "unity-stand-in", "PlayerPrefs.txt");
 
         // One frame: time advances by deltaTime, then Start, FixedUpdate, Update, invokes, coroutines, tweens, video events, destruction.
         public static void RunFrame(float deltaTime) => Engine.RunFrame(deltaTime);

@@ -27,7 +27,7 @@ namespace UnityEngine
             return (float)Math.Sqrt(dx * dx + dy * dy + dz * dz);
         }
 
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
+        internal static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
             t = Math.Clamp(t, 0f, 1f);
             return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);

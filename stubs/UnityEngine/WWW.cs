@@ -9,6 +9,7 @@ namespace UnityEngine
     {
         static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         readonly string m_Url;
+        readonly int m_Frame = Engine.frame;
         volatile bool m_Done;
         volatile string m_Text = "";
 
@@ -30,7 +31,8 @@ namespace UnityEngine
         }
 
         public string url => m_Url;
-        public bool isDone => m_Done;
+        // As in Unity, a request is never done in the frame that made it.
+        public bool isDone => m_Done && Engine.frame > m_Frame;
         // The body of a successful answer; "" before it arrives and on failure.
         public string text => m_Done ? m_Text : "";
     }
