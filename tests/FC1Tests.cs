@@ -72,7 +72,7 @@ public class FC1Tests
     }
 
     [Fact]
-    public void PlaysARoundToTheLuckyNumberWithItsWinAndALostOneKeepingTheBalance()
+    public void PlaysARoundToTheLuckyNumberWithItsWinAndALostOneKeepingTheBalanceThePointsMade()
     {
         using (var s = new Session())
         {
@@ -104,10 +104,13 @@ public class FC1Tests
             Assert.Empty(game.seatBetDict);
             Assert.Equal("", game.winTxt.text);
             Reply(s, "bet {\"balance\":5070,\"inplay\":10}", () => game.balanceTxt.text == "5070");
+            Reply(s, "adjust_points {\"adjust_points\":50}", () => game.balanceTxt.text == "5120");
+            Reply(s, "transfer_points {\"transfer_points\":25.9}", () => game.balanceTxt.text == "5145");
             Reply(s, "lucky {\"psv\":1,\"psa\":false,\"tc\":\"2\",\"gid\":502,\"lucky_nos\":[{\"time\":\"10:10\",\"lucky_no\":\"2\",\"bonus\":1}],\"bet\":10}",
                 () => game.luckyTxt.text == "2");
             Assert.Equal("0", game.winTxt.text);
-            Assert.Equal("5070", game.balanceTxt.text);
+            Assert.Equal("5145", game.balanceTxt.text);
+            Assert.Equal("5145", UI.header.balanceTxt.text);
         }
     }
 }
