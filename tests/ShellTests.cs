@@ -112,14 +112,19 @@ public class ShellTests
             Assert.True(LogIn(s, "nobody", "x"));
             Assert.True(s.Until(() => Login.loginErrorTxt.text == "Invalid Username"));
 
-            SFSConnect.Instance.onLoginError("Please upgrade", "204");
-            Assert.True(UI.updateDialog.activeSelf);
+            s.Server.Operator("refuse 204");
+            Assert.True(LogIn(s));
+            Assert.True(s.Until(() => UI.updateDialog.activeSelf));
             Assert.NotEmpty(UI.updateDialog.GetComponent<UpdateDialog>().messageTxt.text);
-            SFSConnect.Instance.onLoginError("Please Contact Office", "206");
-            Assert.Equal("Contact Admin", Login.loginErrorTxt.text);
-            SFSConnect.Instance.onLoginError("Network Error", "207");
-            Assert.True(UI.popupManager.messagePopup.gameObject.activeSelf);
+            s.Server.Operator("refuse 206");
+            Assert.True(LogIn(s));
+            Assert.True(s.Until(() => Login.loginErrorTxt.text == "Contact Admin"));
+            s.Server.Operator("refuse 207");
+            Assert.True(LogIn(s));
+            Assert.True(s.Until(() => UI.popupManager.messagePopup.gameObject.activeSelf));
             Assert.Equal("Network Error", UI.popupManager.messageTxt.text);
+            Assert.True(LogIn(s));
+            Assert.True(InLobby(s));
         }
     }
 

@@ -10,7 +10,8 @@
 //   Operator(line)                          `<cmd> [<json object>]` sends that extension response ({} when
 //                                           omitted) to every logged-in user; `leave` takes them out of
 //                                           their game room; `drop` closes every connection; `lag <ms>`
-//                                           delays ping answers
+//                                           delays ping answers; `refuse <code>` refuses the next login,
+//                                           whoever sends it, with that error code
 //   event Output                            every line the server prints (Program writes it to stdout)
 //   Requests                                the extension requests received so far, in order
 using System;
@@ -61,6 +62,7 @@ namespace SmartFoxServer
 		TcpListener listener;
 		readonly List<TcpListener> http = new List<TcpListener>();
 		volatile int lagMs;
+		int refuseCode;
 
 		public event Action<string> Output;
 
@@ -122,13 +124,19 @@ namespace SmartFoxServer
 			string word = sp < 0 ? line : line.Substring(0, sp);
 			string rest = sp < 0 ? "" : line.Substring(sp + 1).Trim();
 
-			// The words leave, drop and lag are commands unless a JSON object follows them.
+			// The words leave, drop, lag and refuse are commands unless a JSON object follows them.
 			if (word == "leave" && rest == "") { OperatorLeave(); return; }
 			if (word == "drop" && rest == "") { Drop(); return; }
 			if (word == "lag" && !rest.StartsWith("{"))
 			{
 				if (int.TryParse(rest, out int ms) && ms >= 0) { lagMs = ms; Print("ping answers delayed by " + ms + " ms"); }
 				else Print("usage: lag <ms>");
+				return;
+			}
+			if (word == "refuse" && !rest.StartsWith("{"))
+			{
+				if (int.TryParse(rest, out int code) && code > 0) { refuseCode = code; Print("the next login will be refused: " + code); }
+				else Print("usage: refuse <code>");
 				return;
 			}
 
@@ -235,8 +243,9 @@ namespace SmartFoxServer
 			lock (gate)
 			{
 				string oldPassword = Text(extra, "old_password");
-				int code;
-				if (string.IsNullOrEmpty(name) || string.IsNullOrEmpty(password)) code = 200;
+				int code, refused = Interlocked.Exchange(ref refuseCode, 0);
+				if (refused != 0) code = refused;
+				else if (string.IsNullOrEmpty(name) || string.IsNullOrEmpty(password)) code = 200;
 				else if (!accounts.TryGetValue(name, out var acc)) code = 202;
 				else if (oldPassword != null)
 				{
