@@ -1,7 +1,7 @@
 // Does the Unity player's part: lays out the ABC_C1 (Andar Bahar) scene as its scene file would. The
 // placeholders make up the screen, its audio and its info panel; this sets the history texts and the
-// info panel's first page, puts the panel's lists into their tabs, keeps its prefabs under an inactive
-// holder and hides the panel.
+// info panel's first page, wires its buttons to its own methods, puts the panel's lists into their tabs,
+// keeps its prefabs under an inactive holder and hides the panel.
 using ABC_C;
 using UnityEngine;
 using UnityEngine.UI;
@@ -28,6 +28,14 @@ namespace Player
 			InfoPanelAB panel = game.infoPanel;
 			panel.currentpageNumber = 1;
 			panel.resultImages = new Sprite[0];
+			panel.rulesBtn.onClick.AddListener(panel.OnRulesPressed);
+			panel.historyBtn.onClick.AddListener(panel.OnHistoryPressed);
+			panel.resultBtn.onClick.AddListener(panel.OnResultPressed);
+			panel.detailsBtn.onClick.AddListener(panel.DetailsPressed);
+			panel.reportBtn.onClick.AddListener(panel.OnReportPressed);
+			panel.paySlipBtn.onClick.AddListener(panel.OnPayCheckPressed);
+			panel.resultViewBtn.onClick.AddListener(() => panel.viewResultPressed(false));
+			panel.reportViewBtn.onClick.AddListener(panel.OnViewReportPresed);
 			foreach (GameObject cont in new[] { panel.singlePaySlipCont, panel.doublePaySlipCont, panel.triplePaySlipCont })
 				cont.transform.SetParent(panel.payCheckTab.transform, false);
 			panel.gameHistoryCont.transform.SetParent(panel.historyTab.transform, false);

@@ -3,6 +3,7 @@
 // bonus sprites, the 38 pockets on the ball wheel's ring (placeHolders[n] is the pocket of n, 37 being "00",
 // at the place Wheel_RT.numbers gives it), the ball's start, the second wheel's 37 places (in its own
 // order), path and curve, the score card's slots; the ball, the win dialog and the prefabs start hidden.
+// The info panel's and its report's buttons call the panel's own methods, as the scene wires them.
 using System;
 using System.Collections.Generic;
 using EuropeanRoulette2;
@@ -52,6 +53,14 @@ namespace Player
 			}
 
 			game.windialog.gameObject.SetActive(false);
+			InfoPanel_RT info = game.infoPanel;
+			info.rulesBtn.onClick.AddListener(info.OnRulesPressed);
+			info.historyBtn.onClick.AddListener(() => info.OnHistoryPressed(false));
+			info.resultBtn.onClick.AddListener(info.OnResultPressed);
+			info.detailsBtn.onClick.AddListener(info.DetailsPressed);
+			info.reportBtn.onClick.AddListener(info.OnReportPressed);
+			info.resultViewBtn.onClick.AddListener(() => info.viewResultPressed(false));
+			info.reportPanel.reportViewBtn.onClick.AddListener(info.reportPanel.OnViewReultPresed);
 			game.infoPanel.resultImages = new Sprite[0];
 			game.infoPanel.detailsBtn.interactable = false;
 			var prefabs = new GameObject("Prefabs");

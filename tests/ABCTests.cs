@@ -104,9 +104,9 @@ public class ABCTests
             GameAB g = Open(s);
             InfoPanelAB p = g.infoPanel;
             Step(s, "R_2 {'bet':[{'seat':'123','chip':3},{'seat':'B2','chip':10},{'seat':'045','chip':1},{'seat':'A3','chip':5},{'seat':'A1','chip':4}],'sec':15}", () => g.seatBetDict.Count == 5);
-            p.OnRulesPressed();
+            p.rulesBtn.onClick.Invoke();
             Assert.True(p.gameObject.activeSelf && p.rulesTab.activeSelf);
-            p.OnPayCheckPressed();
+            p.paySlipBtn.onClick.Invoke();
             Assert.True(p.payCheckTab.activeSelf && !p.rulesTab.activeSelf);
             string[] Slips(GameObject cont) => Rows(cont).Select(r => Texts(r, "NumberTxt", "BetTxt", "PrizeTxt")).ToArray();
             Assert.Equal(new[] { "A1 4 8", "A3 5 10" }, Slips(p.singlePaySlipCont));
@@ -125,20 +125,20 @@ public class ABCTests
             Assert.True(s.Until(() => Rows(p.gameHistoryCont).Count == 2));
             Rows(p.gameHistoryCont)[0].GetComponent<Button>().onClick.Invoke();
             Assert.True(p.detailsBtn.interactable);
-            p.DetailsPressed();
+            p.detailsBtn.onClick.Invoke();
             Assert.Equal(new[] { "A1D", "B2D", "123D" }, Rows(p.betDetailsConstant).Select(r => r.name));
 
-            p.OnResultPressed();
+            p.resultBtn.onClick.Invoke();
             Assert.True(s.Until(() => Rows(p.resultCont).Count == 2 && p.resultViewBtn.interactable));
             Assert.Equal(new[] { "10:00 A", "10:05 B 2X" }, Rows(p.resultCont).Select(r => Texts(r, "Time", "Result")));
-            p.viewResultPressed(false);
+            p.resultViewBtn.onClick.Invoke();
             Assert.False(p.resultViewBtn.interactable);
             Assert.True(s.Until(() => p.resultViewBtn.interactable && Rows(p.resultCont).Count == 2));
 
-            p.OnReportPressed();
+            p.reportBtn.onClick.Invoke();
             Assert.True(s.Until(() => p.reportViewBtn.interactable));
             Assert.Equal("player1 1000.00 400.00 700.00 300.00 650.00 65.00", string.Join(" ", new[] { p.userName, p.bet, p.win, p.endPoint, p.claim, p.ntp, p.ntpPer }.Select(t => t.text)));
-            p.OnViewReportPresed();
+            p.reportViewBtn.onClick.Invoke();
             Assert.True(s.Until(() => p.reportViewBtn.interactable));
             TextWriter stdout = Console.Out;
             var log = new StringWriter();

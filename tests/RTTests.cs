@@ -140,7 +140,7 @@ public class RTTests
         {
             GameR game = Open(s);
             InfoPanel_RT info = game.infoPanel;
-            info.OnRulesPressed();
+            info.rulesBtn.onClick.Invoke();
             Assert.True(info.rulesTab.activeSelf && !info.historyTab.activeSelf);
             Assert.Equal(new[] { game.audioManager.chipClip }, game.audioManager.effectsAudioSource.played);
 
@@ -153,27 +153,29 @@ public class RTTests
             Func<string, string> detailsOf = row =>
             {
                 rows.Find(row).GetComponent<Button>().onClick.Invoke();
-                info.DetailsPressed();
+                info.detailsBtn.onClick.Invoke();
                 EngineHost.RunFrame(0.02f);
                 return Texts(details, "Child0", "Child1", "Child2");
             };
             Assert.Equal("Single : 3/20/0", detailsOf("1H"));
             Assert.Equal("Single : 5/10/0|Double : 17/10/360|Triple :123/5/0|/5/0", detailsOf("0H"));
 
-            info.OnResultPressed();
+            info.resultBtn.onClick.Invoke();
             Transform results = info.resultCont.transform.GetChild(0).GetChild(0);
             Assert.True(s.Until(() => info.resultViewBtn.interactable && results.childCount == 2));
             Assert.Equal("10:00/17|10:05/5 2X", Texts(results, "Time", "Result"));
-            info.viewResultPressed(false);
+            info.resultViewBtn.onClick.Invoke();
             Assert.True(s.Until(() => info.resultViewBtn.interactable));
             EngineHost.RunFrame(0.02f);
             Assert.Equal("10:00/17|10:05/5 2X", Texts(results, "Time", "Result"));
 
-            info.OnReportPressed();
+            info.reportBtn.onClick.Invoke();
             Report_RT report = info.reportPanel;
             Assert.True(s.Until(() => report.reportViewBtn.interactable));
             Assert.Equal("1000.00 400.00 700.00 50.00 300.00 100.00 650.00 65.00",
                 Join(report.bet, report.win, report.endPoint, report.commi, report.claim, report.unclaim, report.ntp, report.ntpPer));
+            report.reportViewBtn.onClick.Invoke();
+            Assert.True(s.Until(() => report.reportViewBtn.interactable));
             report.PrintReport();
             Assert.Contains("Sale Point : 1000\nWin Point : 400\nClaim Point : 300\nCommi Point : 50\nNTP Point : 650",
                 (string)typeof(Report_RT).GetField("reportData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(report));
