@@ -61,12 +61,12 @@ namespace Player
 			info.reportBtn.onClick.AddListener(info.OnReportPressed);
 			info.resultViewBtn.onClick.AddListener(() => info.viewResultPressed(false));
 			info.reportPanel.reportViewBtn.onClick.AddListener(info.reportPanel.OnViewReultPresed);
-			game.infoPanel.resultImages = new Sprite[0];
-			game.infoPanel.detailsBtn.interactable = false;
+			info.resultImages = new Sprite[0];
+			info.detailsBtn.interactable = false;
 			var prefabs = new GameObject("Prefabs");
 			prefabs.SetActive(false);
 			prefabs.transform.SetParent(root.transform, false);
-			foreach (GameObject prefab in new[] { game.infoPanel.gameHistoryPrefab, game.infoPanel.resultPrefab, game.infoPanel.BetDetailsItem })
+			foreach (GameObject prefab in new[] { info.gameHistoryPrefab, info.resultPrefab, info.BetDetailsItem })
 				prefab.transform.SetParent(prefabs.transform, false);
 			return root;
 		}

@@ -396,17 +396,15 @@ namespace GameUtil
             UpdateBets(bets, bal, betInplay);
         }
 
+        public void UpdateTransferPointResponse(float tPoint)
+        {
+            UpdateAdjustPointResponse(tPoint);
+        }
+
         /// <summary>
         /// The points go to GameController's playerBalance too: a lost round keeps it and the
         /// next reply builds on it.
         /// </summary>
-        public void UpdateTransferPointResponse(float tPoint)
-        {
-            GameController.Instance.playerBalance += tPoint;
-            balance += tPoint;
-            ShowBalance();
-        }
-
         public void UpdateAdjustPointResponse(float aPoint)
         {
             GameController.Instance.playerBalance += aPoint;
