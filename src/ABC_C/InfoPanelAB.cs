@@ -186,6 +186,12 @@ namespace ABC_C {
 			}
 			data = jsonDataParse(url);
 			Debug.Log (url.url);
+			if (!string.IsNullOrEmpty (url.error)) {
+				url.Dispose ();
+				reportViewBtn.interactable = true;
+				yield break;
+			}
+			url.Dispose ();
 			JsonData data2 = JsonMapper.ToObject (data);
 
 			//globalData listing
@@ -237,7 +243,7 @@ namespace ABC_C {
 
 			endPTotal = (playTotal - totalClaim);
 			totalNtp = endPTotal - commiTotal;
-			totalNtpPer = (totalNtp * 100) / playTotal;
+			totalNtpPer = playTotal == 0 ? 0 : (totalNtp * 100) / playTotal;
 
 			userName.text = GameController.Instance.userName;
 			bet.text = playTotal.ToString ("F");
@@ -481,6 +487,13 @@ namespace ABC_C {
 				yield return null;
 			};
 			data = jsonData(url);
+			if (!string.IsNullOrEmpty (url.error)) {
+				url.Dispose ();
+				blocker.SetActive(false);
+				gameHistoryloadingPanel.SetActive (false);
+				yield break;
+			}
+			url.Dispose ();
 			JsonData dataobj = JsonMapper.ToObject (data);
 
 			GameController.Instance.gameHistory.Clear();
@@ -492,9 +505,9 @@ namespace ABC_C {
 			Debug.Log(totalEntrys + " total entrys");
 
 			
-			while (totalEntrys > 200) {
+			while (totalEntrys > 100) {
 				totalPages++;
-				totalEntrys-= 200;
+				totalEntrys-= 100;
 			}
 			if (totalEntrys > 0) {
 				totalPages++;
@@ -566,7 +579,8 @@ namespace ABC_C {
 				GameController.Instance.gameHistory.Add(gh);
 			}
 
-			if (GameController.Instance.gameHistory.Count > 1) {
+			if (GameController.Instance.gameHistory.Count > 0) {
+				pageNumberTxt.text = currentpageNumber.ToString();
 				if (currentpageNumber == 1 && totalPages > 1) {
 					decreaseBtn.interactable = false;
 					increaseBtn.interactable = true;
@@ -585,7 +599,6 @@ namespace ABC_C {
 				increaseBtn.interactable = false;
 				pageNumberTxt.text = "0";
 			}
-			pageNumberTxt.text = currentpageNumber.ToString();
 			blocker.SetActive(false);
 			PrepareGameHistory();
 		}
@@ -684,6 +697,14 @@ namespace ABC_C {
 			Debug.Log (url.url);
 			resulthistory.Clear ();
 			data = jsonData(url);
+			if (!string.IsNullOrEmpty (url.error)) {
+				url.Dispose ();
+				resultBlocker.SetActive (false);
+				resultLoadingPanel.SetActive (false);
+				resultViewBtn.interactable = true;
+				yield break;
+			}
+			url.Dispose ();
 			JsonData dataobj = JsonMapper.ToObject (data);
 
 			for (int i = 0; i < dataobj.Count; i++) {
@@ -704,7 +725,8 @@ namespace ABC_C {
 			}
 			PrepareResultHistory();
 
-			if (GameController.Instance.gameHistory.Count > 1) {
+			if (resulthistory.Count > 0) {
+				resultPageNumberTxt.text = currentpageNumber.ToString();
 				if (currentpageNumber == 1 && totalPages > 1) {
 					resultDecreaseBtn.interactable = false;
 					resultIncreaseBtn.interactable = true;
@@ -723,7 +745,6 @@ namespace ABC_C {
 				resultIncreaseBtn.interactable = false;
 				resultPageNumberTxt.text = "0";
 			}
-			resultPageNumberTxt.text = currentpageNumber.ToString();
 			resultBlocker.SetActive (false);
 			resultViewBtn.interactable = true;
 		}
@@ -822,7 +843,7 @@ namespace ABC_C {
 				int.TryParse (selectedTicket.Substring(0,4), out n);
 			}
 			Debug.Log (n+"selected bet");
-			betDetailsConstant.transform.GetChild (0).GetChild (0).GetComponent<RectTransform>().sizeDelta = new Vector2(perhistory.x,perhistory.y * ((GameController.Instance.gameHistory[n].BetS.Count+GameController.Instance.gameHistory [n].BetS.Count * 35) + (GameController.Instance.gameHistory[n].GroupBs.Count + GameController.Instance.gameHistory [n].GroupBs.Count * 35))); 
+			betDetailsConstant.transform.GetChild (0).GetChild (0).GetComponent<RectTransform>().sizeDelta = new Vector2(perhistory.x,perhistory.y * ((GameController.Instance.gameHistory[n].BetS.Count+GameController.Instance.gameHistory [n].BetD.Count+GameController.Instance.gameHistory [n].BetT.Count) * 36 + (GameController.Instance.gameHistory[n].GroupBs.Count + GameController.Instance.gameHistory [n].GroupBs.Count * 35))); 
 			betDetailsConstant.transform.GetChild (0).GetChild (0).GetComponent<RectTransform> ().localPosition = new Vector3 (0, 0, 0);
 			foreach (Bets bets in GameController.Instance.gameHistory[n].BetS) {
 				GameObject betD = Instantiate (BetDetailsItem);
