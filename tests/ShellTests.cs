@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Aptitude;
@@ -54,6 +55,9 @@ public class ShellTests
         {
             Assert.True(s.Until(() => UI.retryConPanel.activeSelf));
             Assert.False(Login.nameInput.interactable);
+            EngineHost.PressKey(KeyCode.Return);
+            EngineHost.RunFrame(0.02f);
+            Assert.Equal("", Login.loginErrorTxt.text);
             Assert.True(s.Until(() => UI.networkErrorPanel.activeSelf && !UI.retryConPanel.activeSelf));
             AlertDialog alert = UI.networkErrorPanel.GetComponent<NetworkErrorPanel>().alertDialog;
             Assert.True(alert.gameObject.activeInHierarchy);
@@ -75,6 +79,11 @@ public class ShellTests
                 Rooms.Cast<Transform>().Select(t => t.Find("Text").GetComponent<Text>().text));
             Assert.Equal("", Login.nameInput.text + Login.passInput.text);
             Assert.Single(AudioManager.Instance.effectsSource.played);
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try { SFSConnect.Instance.onLobbyDataRecieved("player1", "1234.5", "FC1", new DeviceConfig()); }
+            finally { CultureInfo.CurrentCulture = culture; }
+            Assert.Equal("1234", UI.header.balanceTxt.text);
         }
     }
 
@@ -151,6 +160,12 @@ public class ShellTests
             dialog.EnablePanel(true, PassPanelState.NORMAL);
             Change(dialog, "new3", "newer3", "newer3");
             Assert.True(s.Until(() => s.Server.Requests.Any(r => r.Cmd == "password_change" && r.Json.Contains("newer3"))));
+            // Return on the selected change button sends one more request, not two.
+            int Sent() => s.Server.Requests.Count(r => r.Cmd == "password_change");
+            EventSystem.current.SetSelectedGameObject(dialog.changeButton.gameObject, null);
+            EngineHost.PressKey(KeyCode.Return);
+            Assert.True(s.Until(() => Sent() == 2));
+            Assert.False(s.Until(() => Sent() > 2, 1));
             s.Server.Operator("password_change {\"message\":\"Password changed\"}");
             Assert.True(s.Until(() => Alert.messageTxt.text == "Password changed" && Alert.gameObject.activeSelf));
         }

@@ -692,10 +692,11 @@ namespace Aptitude{
 			}
 			UIManager.Instance.header.UpdateUsername (username.ToString());
 			userName = username;
-			// float.Parse uses the current culture and throws on text it cannot read. The result
-			// is truncated to whole chips for both the header and playerBalance.
-			UIManager.Instance.header.UpdateBalChip ((int)float.Parse( balance));
-			playerBalance =(int)float.Parse (balance);
+			// The server writes the balance with a dot decimal, so it is read in the invariant culture;
+			// float.Parse throws on text it cannot read. The result is truncated to whole chips for
+			// both the header and playerBalance.
+			UIManager.Instance.header.UpdateBalChip ((int)float.Parse( balance, System.Globalization.CultureInfo.InvariantCulture));
+			playerBalance =(int)float.Parse (balance, System.Globalization.CultureInfo.InvariantCulture);
 			UIManager.Instance.UpdateSelectedDeviceType (deviceConfig);
 		}
 		private void OnLoginError(string msg, string errorCode){

@@ -30,7 +30,7 @@ public class LoginController : MonoBehaviour {
 		system = EventSystem.current;
 		animator = loader.GetComponent <Animator>();
 
-		system.SetSelectedGameObject(loginButton.gameObject, new BaseEventData(system));
+		system.SetSelectedGameObject(nameInput.gameObject, new BaseEventData(system));
 		loginButton.onClick.AddListener (OnLoginButtonClick);
 	}
 
@@ -64,8 +64,9 @@ public class LoginController : MonoBehaviour {
             }
         }
 
-		// Enter takes the same path as the button, so every press sends a new login request.
-		if(Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter) || Input.GetKeyDown("enter"))
+		// Enter takes the same path as the button, and only while the button is usable. With the button
+		// selected, the event system's submit clicks it, so Update leaves that press to it.
+		if(loginButton.interactable && system.currentSelectedGameObject != loginButton.gameObject && (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter) || Input.GetKeyDown("enter")))
 			OnLoginButtonClick ();
 	}
 

@@ -118,8 +118,9 @@ namespace Aptitude
 				}
 			}
 
-			// Enter submits, just like the change button.
-			if(Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter) || Input.GetKeyDown("enter")) {
+			// Enter submits, just like the change button. With the button selected, the event system's
+			// submit clicks it, so Update leaves that press to it.
+			if(system.currentSelectedGameObject != changeButton.gameObject && (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter) || Input.GetKeyDown("enter"))) {
 				OnChange ();
 			}
 		}

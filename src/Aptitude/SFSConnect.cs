@@ -222,7 +222,6 @@ public class DeviceConfig
 			sfs.AddEventListener(SFSEvent.USER_VARIABLES_UPDATE, OnUserVarUpdate);
 			sfs.AddEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
 			sfs.AddEventListener(SFSEvent.USER_EXIT_ROOM, OnUserLeaveRoom);
-			sfs.AddEventListener(SFSEvent.CONNECTION_LOST, OnConnectionLost);
 			
 		}
 
@@ -234,7 +233,7 @@ public class DeviceConfig
 		
 		public void Connect()
 		{
-			conAttemptStartTime = Time.time % 60;
+			conAttemptStartTime = Time.time;
 			sfs.Connect(cfg);
 		}
 		
@@ -403,7 +402,7 @@ public class DeviceConfig
 		
 		private void OnConnection(BaseEvent evt)
 		{
-			conAttemptEndTime = Time.time % 60;
+			conAttemptEndTime = Time.time;
 			// On success, retrying stops. A connect that takes 8 seconds or more marks the line as
 			// slow: start 10.0, end 19.5 gives 9.5, so the flag is set.
 			if ((bool)evt.Params["success"])

@@ -55,15 +55,13 @@ namespace Sfs2X
 		/// <summary>The most recently joined room the user is still in, or null.</summary>
 		public Room LastJoinedRoom { get { lock (sync) return joinedRooms.Count == 0 ? null : joinedRooms[joinedRooms.Count - 1]; } }
 
-		/// <summary>Registering the same handler (same method on the same object) twice for one event
-		/// type keeps one registration, so it runs once per event. The project adds its CONNECTION_LOST
-		/// handler twice, and its retry counting (one automatic retry) assumes one call per loss.</summary>
+		/// <summary>Each registration runs once per event: a handler registered twice runs twice.</summary>
 		public void AddEventListener(string eventType, EventListenerDelegate listener)
 		{
 			lock (listeners)
 			{
 				if (!listeners.TryGetValue(eventType, out var list)) listeners[eventType] = list = new List<EventListenerDelegate>();
-				if (!list.Contains(listener)) list.Add(listener);
+				list.Add(listener);
 			}
 		}
 

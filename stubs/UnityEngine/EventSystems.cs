@@ -35,6 +35,15 @@ namespace UnityEngine.EventSystems
         public GameObject currentSelectedGameObject => m_Selected;
         public void SetSelectedGameObject(GameObject selected, BaseEventData pointer) => m_Selected = selected;
 
+        // As the standalone input module does, Return or keypad Enter submits the selected object:
+        // an active, interactable Button on it is clicked.
+        void Update()
+        {
+            if (!m_Selected || !(Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter))) return;
+            UI.Button button = m_Selected.m_Components.Find(c => c is UI.Button) as UI.Button;
+            if (button && button.isActiveAndEnabled && button.interactable) button.onClick.Invoke();
+        }
+
         void OnEnable() { s_Enabled.Remove(this); s_Enabled.Add(this); }
         void OnDisable() => s_Enabled.Remove(this);
         internal static void ResetAll() => s_Enabled.Clear();
