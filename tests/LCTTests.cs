@@ -170,12 +170,27 @@ public class LCTTests
             Report_LCT report = game.report;
             game.reportBtn.onClick.Invoke();
             Assert.True(s.Until(() => report.ntpPer.text != ""));
-            string[] sales = { "140.00", "80.00", "90.00", "3.50", "50.00", "<color=blue>30.00</color>", "86.50", "61.79" };
+            // The two tickets not cancelled and the one LC history record, each counted once.
+            string[] sales = { "150.00", "85.00", "100.00", "3.50", "50.00", "<color=blue>35.00</color>", "96.50", "64.33" };
             Assert.Equal(sales, Texts(report.bet, report.win, report.endPoint, report.commi, report.claim, report.unclaim, report.ntp, report.ntpPer));
             report.bet.text = "";
             report.OnViewReultPresed();
-            Assert.True(s.Until(() => report.bet.text == "140.00"));
+            Assert.True(s.Until(() => report.bet.text == "150.00"));
+            Assert.Equal(sales, Texts(report.bet, report.win, report.endPoint, report.commi, report.claim, report.unclaim, report.ntp, report.ntpPer));
             Assert.False(report.gameHistory0.calendar.activeSelf);
+        }
+    }
+
+    // http-ab has no LCT history: the failed request hides the loading panel.
+    [Fact]
+    public void AFailedHistoryRequestHidesTheLoadingPanel()
+    {
+        using (var s = new Session(http: "http-ab"))
+        {
+            GameLCT game = Open(s);
+            game.infoBtn.onClick.Invoke();
+            Assert.True(game.infoPanel.historyloadingpanel.activeSelf);
+            Assert.True(s.Until(() => !game.infoPanel.historyloadingpanel.activeSelf));
         }
     }
 }

@@ -110,6 +110,13 @@ public class InfoPanel_LCT : MonoBehaviour {
             yield return null;
 
         string data = jsonData(url);
+        if (!string.IsNullOrEmpty(url.error))
+        {
+            historyloadingpanel.SetActive(false);
+            url.Dispose();
+            yield break;
+        }
+        url.Dispose();
         
         JsonData jd = JsonMapper.ToObject(data);
         Aptitude.GameController.Instance.gameHistory.Clear();

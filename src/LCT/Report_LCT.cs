@@ -82,6 +82,7 @@ namespace LCT
           
             string url = baseURL + "gameHistoryREST/playerGames?username=" + GameController.Instance.userName + "&fromDate=" + fromDate +"&toDate="+ toDate;
             WWW wwwApi = new WWW(SFSConnect.Url(url));
+            StopAllCoroutines();
             StartCoroutine(loadData(wwwApi));
         }
         Sprite JJResultProcess(string data)
@@ -149,6 +150,12 @@ namespace LCT
 
             data = jsonDataParse(url);
             Debug.Log(url.url);
+            if (!string.IsNullOrEmpty(url.error))
+            {
+                url.Dispose();
+                yield break;
+            }
+            url.Dispose();
             JsonData items = JsonMapper.ToObject(data);
 
             string gameID = string.Empty;
@@ -348,9 +355,8 @@ namespace LCT
                         this.gameSummary.Add(gameSummary);
                     }
                 }
-
-                StartCoroutine(loadDataGH());
             }
+            StartCoroutine(loadDataGH());
         }
 
         string GameRoomName(int index)
@@ -361,7 +367,7 @@ namespace LCT
         }
         IEnumerator loadDataGH()
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < 1; i++)
             {
                 string baseUrlGH = baseURL + "gameHistoryREST/index?username=" + GameController.Instance.userName + "&gameName=" + GameRoomName(i);
                 Debug.Log(baseUrlGH);
@@ -372,6 +378,12 @@ namespace LCT
                     yield return null;
                 }
                 data = jsonDataParse(url);
+                if (!string.IsNullOrEmpty(url.error))
+                {
+                    url.Dispose();
+                    yield break;
+                }
+                url.Dispose();
                 JsonData items = JsonMapper.ToObject(data);
                 Debug.Log("count : "+ items.Count);
                 for (int k = 0; k < items.Count; k++)
@@ -455,6 +467,7 @@ namespace LCT
            
             filterDate = baseURL + "gameHistoryREST/playerGames?username=" + GameController.Instance.userName + "&fromDate=" + date1 + "&toDate=" + date2;
             WWW wwwApi = new WWW(SFSConnect.Url(filterDate));
+            StopAllCoroutines();
             StartCoroutine(loadData(wwwApi));
         }
         public List<GameUtil.Bets> Sort(List<GameUtil.Bets> sortList)

@@ -66,7 +66,7 @@ namespace LCT
 
             while (tempList.Count > 0)
             {
-                int randomKey = Random.Range(0, tempList.Count - 1);
+                int randomKey = Random.Range(0, tempList.Count);
                 Debug.Log(randomKey + " A " + tempList.Count);
                 foreach (GameObject button in spinButtons)
                 {
