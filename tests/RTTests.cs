@@ -181,4 +181,19 @@ public class RTTests
                 (string)typeof(Report_RT).GetField("reportData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(report));
         }
     }
+
+    [Fact]
+    public void FailedHistoryResultAndReportRequestsHideTheLoadingPanelsAndFreeTheButtons()
+    {
+        using (var s = new Session(http: "none"))
+        {
+            InfoPanel_RT info = Open(s).infoPanel;
+            info.historyBtn.onClick.Invoke();
+            Assert.True(s.Until(() => !info.gameHistoryloadingPanel.activeSelf));
+            info.resultBtn.onClick.Invoke();
+            Assert.True(s.Until(() => !info.resultLoadingPanel.activeSelf && info.resultViewBtn.interactable));
+            info.reportBtn.onClick.Invoke();
+            Assert.True(s.Until(() => info.reportPanel.reportViewBtn.interactable && info.reportBtn.interactable));
+        }
+    }
 }

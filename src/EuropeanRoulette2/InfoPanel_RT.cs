@@ -127,6 +127,12 @@ namespace EuropeanRoulette2
 			}
 			Debug.Log (url.url);
 			data = jsonData (url);
+			if (!string.IsNullOrEmpty (url.error)) {
+				gameHistoryloadingPanel.SetActive (false);
+				url.Dispose ();
+				yield break;
+			}
+			url.Dispose ();
 			JsonData jgame = JsonMapper.ToObject (data);
 			GameController.Instance.gameHistory.Clear ();
 			totalCurrentEntry = 0;
@@ -271,6 +277,13 @@ namespace EuropeanRoulette2
 			Debug.Log (url.url);
 			resulthistory.Clear ();
 			data = jsonData (url);
+			if (!string.IsNullOrEmpty (url.error)) {
+				resultLoadingPanel.SetActive (false);
+				resultViewBtn.interactable = true;
+				url.Dispose ();
+				yield break;
+			}
+			url.Dispose ();
 			JsonData jgame = JsonMapper.ToObject (data);
 			for (int i = 0; i < jgame.Count; i++) 
 			{
@@ -357,7 +370,7 @@ namespace EuropeanRoulette2
 			}
 			Debug.Log (selectedT + "selected bet");
 			betDetailsConstant.transform.GetChild(0).GetChild(0).GetComponent<RectTransform> ().sizeDelta = 
-				new Vector2 (cCs.x,cCs.y * ((GameController.Instance.gameHistory[selectedT].BetS.Count) + (GameController.Instance.gameHistory[selectedT].BetS.Count*35) + (GameController.Instance.gameHistory[selectedT].GroupBs.Count) + (GameController.Instance.gameHistory[selectedT].GroupBs.Count*35)));
+				new Vector2 (cCs.x,cCs.y * ((GameController.Instance.gameHistory[selectedT].BetS.Count) + (GameController.Instance.gameHistory[selectedT].BetS.Count*35) + (GameController.Instance.gameHistory[selectedT].BetD.Count) + (GameController.Instance.gameHistory[selectedT].BetD.Count*35) + (GameController.Instance.gameHistory[selectedT].BetT.Count) + (GameController.Instance.gameHistory[selectedT].BetT.Count*35) + (GameController.Instance.gameHistory[selectedT].GroupBs.Count) + (GameController.Instance.gameHistory[selectedT].GroupBs.Count*35)));
 			betDetailsConstant.transform.GetChild(0).GetChild(0).GetComponent<RectTransform> ().localPosition = new Vector3 (0, 0, 0);
 			foreach (Bets b in GameController.Instance.gameHistory[selectedT].BetS) 
 			{
@@ -535,6 +548,10 @@ namespace EuropeanRoulette2
 			if (wonTotalT) 
 			{
 				wonTotalT.text = wonTotal.ToString ();
+			}
+			if (endPTotalT) 
+			{
+				endPTotalT.text = endPTotal.ToString ();
 			}
 
 			gameHistoryloadingPanel.SetActive (false);

@@ -104,6 +104,14 @@ namespace EuropeanRoulette2
 
             data = jsonDataParse(url);
             Debug.Log(url.url);
+            if (!string.IsNullOrEmpty(url.error))
+            {
+                reportViewBtn.interactable = true;
+                GetComponentInParent<InfoPanel_RT>().reportBtn.interactable = true;
+                url.Dispose();
+                yield break;
+            }
+            url.Dispose();
 
             SFSLitJson.JsonData data1 = SFSLitJson.JsonMapper.ToObject(data);
 
@@ -352,6 +360,7 @@ namespace EuropeanRoulette2
                 }
 
                 data = jsonDataParse(url);
+                url.Dispose();
 
                 SFSLitJson.JsonData data1 = SFSLitJson.JsonMapper.ToObject(data);
                 Debug.Log("count : " + data1.Count);

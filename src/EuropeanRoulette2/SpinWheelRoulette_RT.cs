@@ -30,9 +30,8 @@ namespace EuropeanRoulette2
         void Start()
         {
             ball.gameObject.SetActive(false);
-            // This is integer division before the value is stored as a float. For example, 37
-            // prizes give 9 degrees, not 9.73.
-            anglePerItem = 360 / prize.Count;
+            // Float division: 37 prizes give about 9.73 degrees, not 9.
+            anglePerItem = 360f / prize.Count;
         }
 
         public void startRotation(string number, int wheelIndex)
