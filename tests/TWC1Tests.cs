@@ -121,6 +121,16 @@ public class TWC1Tests
             Assert.False(g.audioManager.wheelSpinSound.isPlaying);
             s.Frames(3f);
             Assert.False(g.windialog.gameObject.activeSelf);
+            // A wheel of 16 prizes stops at the chosen prize's own angle, 15 x 22.5.
+            var go = new GameObject();
+            go.SetActive(false);
+            Wheel_20C w16 = go.AddComponent<Wheel_20C>();
+            w16.prize = new int[16].ToList();
+            w16.gameItemNumber = Enumerable.Range(0, 16).ToArray();
+            go.SetActive(true);
+            w16.StartRotationImmediate("15");
+            EngineHost.RunFrame(0.02f);
+            Assert.Equal(337.5f, w16.transform.eulerAngles.z, 2);
         }
     }
 
@@ -183,6 +193,18 @@ public class TWC1Tests
             Assert.True(info.reportPanel.activeSelf && !info.resultPanel.activeSelf);
             info.closeBtn.onClick.Invoke();
             Assert.False(info.gameObject.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void AFailedHistoryLoadHidesTheLoadingPanel()
+    {
+        using (var s = new Session(http: "http-ab"))
+        {
+            Game20C g = Open(s);
+            g.infoBtn.onClick.Invoke();
+            g.infoPanel.historyBtn.onClick.Invoke();
+            Assert.True(s.Until(() => !g.infoPanel.historyloadingpanel.activeSelf));
         }
     }
 }

@@ -148,6 +148,13 @@ namespace TWC1
                 yield return null;
             }
             string data = jsonData(url);
+            if (!string.IsNullOrEmpty(url.error))
+            {
+                historyloadingpanel.SetActive(false);
+                url.Dispose();
+                yield break;
+            }
+            url.Dispose();
 
 
 

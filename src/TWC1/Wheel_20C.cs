@@ -30,7 +30,7 @@ namespace TWC1
 
         void Awake()
         {
-            anglePerItem = 360 / prize.Count;
+            anglePerItem = 360f / prize.Count;
         }
 
         public void StartRotation(string number)
