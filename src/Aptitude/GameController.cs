@@ -198,10 +198,10 @@ namespace Aptitude{
 							spinHistoryList.Add(spinHistory);
 						}
 
-						rules = (string)dt.GetText("rules");
-						float bg = dt.GetFloat("single_bet_limit");
-						float by = dt.GetFloat("double_bet_limit");
-						float cp = dt.GetFloat("triple_bet_limit");
+						rules = dt.GetText("rules");
+						float singleBetLimit = dt.GetFloat("single_bet_limit");
+						float doubleBetLimit = dt.GetFloat("double_bet_limit");
+						float tripleBetLimit = dt.GetFloat("triple_bet_limit");
                         bool powerSpinMode = dt.GetBool("power_spin_mode");
                         // Defaults to 1 when power spin mode is off. "power_spin_value" is read
                         // only when the mode is on.
@@ -231,7 +231,7 @@ namespace Aptitude{
 
 
                         bool readyClaim = false;
-                        long claimedChips = 0;
+                        long unClaimedChips = 0;
                         List<GameUtil.BetDetails> playerBetsDetails=new List<GameUtil.BetDetails>();
                         long gameId = 0;
                  		long lastGameId = 0;
@@ -241,8 +241,8 @@ namespace Aptitude{
 							readyClaim=dt.GetBool ("claimed");
 						}
 						if(dt.ContainsKey("un_claimed_chips")){
-							claimedChips=(int)dt.GetFloat ("un_claimed_chips");;
-							Debug.Log (claimedChips);
+							unClaimedChips=(int)dt.GetFloat ("un_claimed_chips");;
+							Debug.Log (unClaimedChips);
 						}
 
 						if(dt.ContainsKey("bets")){
@@ -262,7 +262,7 @@ namespace Aptitude{
 							lastGameId = dt.GetLong("last_game_id");
 						}
 							
-						GameUtil.PreviousSpinDetails playerPrevBetDetails=new GameUtil.PreviousSpinDetails(readyClaim,(int)claimedChips,playerBetsDetails,gameId,lastGameId);
+						GameUtil.PreviousSpinDetails playerPrevBetDetails=new GameUtil.PreviousSpinDetails(readyClaim,(int)unClaimedChips,playerBetsDetails,gameId,lastGameId);
 
                         nextSpin = dt.GetText("next_spin");
 
@@ -277,7 +277,7 @@ namespace Aptitude{
                         Debug.Log(nextSpin + " nextSpin");
 						int round =dt.GetInt("round");
 						// The bet limits are passed as truncated ints.
-						UIManager.Instance.UpdateInitResponse(name, playerBalance, inPlay, spinNumStr, secs,rules,(int)bg,(int)by,(int)cp,powerSpinMode,powerSpinValue, spinHistoryList,start,playerPrevBetDetails,spinID,nextSpin,autoClaim,time,cardData,round);
+						UIManager.Instance.UpdateInitResponse(name, playerBalance, inPlay, spinNumStr, secs,rules,(int)singleBetLimit,(int)doubleBetLimit,(int)tripleBetLimit,powerSpinMode,powerSpinValue, spinHistoryList,start,playerPrevBetDetails,spinID,nextSpin,autoClaim,time,cardData,round);
                         break;
                     case "timer":
                         break;
@@ -422,10 +422,10 @@ namespace Aptitude{
 						// on.
 						powerSpinMode = false;
 						powerSpinValue = 1;
-						rules = (string)dt.GetText("rules");
-						bg = dt.GetFloat("single_bet_limit");
-						by = dt.GetFloat("double_bet_limit");
-						cp = dt.GetFloat("triple_bet_limit");
+						rules = dt.GetText("rules");
+						singleBetLimit = dt.GetFloat("single_bet_limit");
+						doubleBetLimit = dt.GetFloat("double_bet_limit");
+						tripleBetLimit = dt.GetFloat("triple_bet_limit");
 						spinNumStr = dt.GetInt("spin_no").ToString();
 						secs = dt.GetInt("sec");
 						spinID = dt.GetLong("game_id").ToString();
@@ -440,18 +440,18 @@ namespace Aptitude{
                         break;
 
 					case "bet_saved":
-						SFSObject dt2 = (SFSObject)dt.GetSFSObject ("bet_data");
-						string betGameId=dt2.GetInt ("game_id").ToString();
+						SFSObject betData = (SFSObject)dt.GetSFSObject ("bet_data");
+						string betGameId=betData.GetInt ("game_id").ToString();
 						// Splits the game id digits at the midpoint, with the extra digit going to
 						// the second half. For example, 12345 gives "12" and "345".
 						int length=betGameId.Length / 2;
 						string first=betGameId.Substring(0,length);
 						string second=betGameId.Substring(length,betGameId.Length-length);
-						long ticketId = dt2.GetLong ("ticket_id");
-						string ticketNextSpin=dt2.GetText("next_spin");
-						string ticketTime=dt2.GetText ("ticket_time");
+						long ticketId = betData.GetLong ("ticket_id");
+						string ticketNextSpin=betData.GetText("next_spin");
+						string ticketTime=betData.GetText ("ticket_time");
                         int chips = 0;
-                        SFSArray seatsArr = (SFSArray)dt2.GetSFSArray ("seats");
+                        SFSArray seatsArr = (SFSArray)betData.GetSFSArray ("seats");
                         List<GameUtil.Bets> SingleseatDataList = new List<GameUtil.Bets> ();
                         List<GameUtil.Bets> doubleseatDataList = new List<GameUtil.Bets> ();
                         List<GameUtil.Bets> tripleseatDataList = new List<GameUtil.Bets> ();

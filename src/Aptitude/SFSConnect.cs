@@ -337,9 +337,9 @@ public class DeviceConfig
 			DeviceConfig dConfig = new DeviceConfig ();
 
 			SFSUser u = (SFSUser)evt.Params["user"];
-			List<UserVariable> L = u.GetVariables();
+			List<UserVariable> userVariables = u.GetVariables();
 			
-			foreach (UserVariable v in L)
+			foreach (UserVariable v in userVariables)
 			{
 				if(v.Name == "name"){
 					user = v.GetStringValue();
