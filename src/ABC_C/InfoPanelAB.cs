@@ -567,10 +567,10 @@ namespace ABC_C {
 					#region inner_group_bets_data
 					string gsName = (string)data2 [i]["groupBets"] [j]["group"];
 					string seat = (string)data2 [i]["groupBets"] [j]["seatNo"];
-					int next = (int)data2 [i]["groupBets"] [j]["chips"];
+					int chips = (int)data2 [i]["groupBets"] [j]["chips"];
 					double prize = (double)data2 [i]["groupBets"] [j]["prize"];
 					#endregion
-					GroupBets gB = new GroupBets (gsName, seat, next, prize);
+					GroupBets gB = new GroupBets (gsName, seat, chips, prize);
 					GroupBets.Add (gB);
 				}
 				#endregion
@@ -831,7 +831,7 @@ namespace ABC_C {
 			ClearGameHistory(betDetailsConstant);
 			int i = 0;
 			Vector2 perhistory = new Vector2 (644f, 50f);
-			List<GameObject> romp = new List<GameObject>();
+			List<GameObject> allBetD = new List<GameObject>();
 			int n = 0;
 			if (selectedTicket.Length == 2) {
 				int.TryParse (selectedTicket.Substring (0, 1), out n);
@@ -861,7 +861,7 @@ namespace ABC_C {
 				betD.transform.GetChild (1).GetComponent<Text> ().text = bets.chips.ToString();
 				betD.transform.GetChild (2).GetComponent<Text> ().text = bets.prize.ToString ();
 				betD.name = bets.seatNo+"D";
-				romp.Add (betD);
+				allBetD.Add (betD);
 				betD.transform.GetComponent<RectTransform>().localScale = new Vector3 (1,1,1);
 				betD.transform.localPosition = new Vector3 (322,-((i * betD.GetComponent<RectTransform>().sizeDelta.y) + (i * 10) + 20),0);
 				i++;
@@ -881,7 +881,7 @@ namespace ABC_C {
 				betD.transform.GetChild (1).GetComponent<Text> ().text = bets.chips.ToString();
 				betD.transform.GetChild (2).GetComponent<Text> ().text = bets.prize.ToString ();
 				betD.name = bets.seatNo+"D";
-				romp.Add (betD);
+				allBetD.Add (betD);
 				betD.transform.GetComponent<RectTransform>().localScale = new Vector3 (1,1,1);
 				betD.transform.localPosition = new Vector3 (322,-((i * betD.GetComponent<RectTransform>().sizeDelta.y) + (i * 10) + 20),0);
 				i++;
@@ -901,7 +901,7 @@ namespace ABC_C {
 				betD.transform.GetChild (1).GetComponent<Text> ().text = bets.chips.ToString();
 				betD.transform.GetChild (2).GetComponent<Text> ().text = bets.prize.ToString ();
 				betD.name = bets.seatNo+"D";
-				romp.Add (betD);
+				allBetD.Add (betD);
 				betD.transform.GetComponent<RectTransform>().localScale = new Vector3 (1,1,1);
 				betD.transform.localPosition = new Vector3 (322,-((i * betD.GetComponent<RectTransform>().sizeDelta.y) + (i * 10) + 20),0);
 				i++;
@@ -913,7 +913,7 @@ namespace ABC_C {
 				betD.transform.GetChild (1).GetComponent<Text> ().text = bets.chips.ToString();
 				betD.transform.GetChild (2).GetComponent<Text> ().text = bets.prize.ToString ();
 				betD.name = bets.seatNo+"D";
-				romp.Add (betD);
+				allBetD.Add (betD);
 				betD.transform.GetComponent<RectTransform>().localScale = new Vector3 (1,1,1);
 				betD.transform.localPosition = new Vector3 (322,-((i * betD.GetComponent<RectTransform>().sizeDelta.y) + (i * 10) + 20),0);
 				i++;
@@ -926,7 +926,7 @@ namespace ABC_C {
 
 			LinkedList<PayslipSlot> sA = new LinkedList<PayslipSlot>();
 			LinkedList<PayslipSlot> sB = new LinkedList<PayslipSlot>();
-			LinkedList<PayslipSlot> single = new LinkedList<PayslipSlot>();
+			LinkedList<PayslipSlot> triple = new LinkedList<PayslipSlot>();
 			GameController gameC = GameController.Instance;
 			Dictionary<string, int> slots = gameS.seatBetDict;
 			foreach (string key in slots.Keys) {
@@ -942,16 +942,16 @@ namespace ABC_C {
 					}
 					break;
 				case 3:
-					single.AddLast (slot);
+					triple.AddLast (slot);
 					break;
 				}
 			}
 			List<PayslipSlot> sASort = sA.OrderBy (t => Convert.ToInt32 (t.seat.Substring(1,1))).ToList();
 			List<PayslipSlot> sBSort = sB.OrderBy (t => Convert.ToInt32 (t.seat.Substring(1,1))).ToList();
-			List<PayslipSlot> singleSort = single.OrderBy (t => Convert.ToInt32 (t.seat)).ToList ();
+			List<PayslipSlot> tripleSort = triple.OrderBy (t => Convert.ToInt32 (t.seat)).ToList ();
 			PopulatePaySlip (sASort, 1);
 			PopulatePaySlip (sBSort, 2);
-			PopulatePaySlip (singleSort, 3);
+			PopulatePaySlip (tripleSort, 3);
 		}
 
 		private void TabsActivate(bool rules, bool payCheck, bool history, bool result, bool report) {
@@ -992,8 +992,7 @@ namespace ABC_C {
 		private void PrepareGameHistory() {
 			ClearGameHistory (gameHistoryCont);
 
-			GameController gameC = GameController.Instance;
-			PopulateGameHistory (gameC.gameHistory);		
+			PopulateGameHistory (GameController.Instance.gameHistory);		
 		}
 
 		private void ClearGameHistory(GameObject gameHistoryContainer) {
@@ -1020,15 +1019,15 @@ namespace ABC_C {
 				GameObject paySlipSlot = null;
 				switch(section){
 				case 1:
-					paySlipSlot = Instantiate (paySlipSlotPrefab) as GameObject;
+					paySlipSlot = Instantiate (paySlipSlotPrefab);
 					paySlipSlot.transform.SetParent(singlePaySlipCont.transform.GetChild(0).GetChild(0), false);
 					break;
 				case 2:
-					paySlipSlot = Instantiate (paySlipSlotPrefab) as GameObject;
+					paySlipSlot = Instantiate (paySlipSlotPrefab);
 					paySlipSlot.transform.SetParent (doublePaySlipCont.transform.GetChild(0).GetChild(0), false);
 					break;
 				case 3:
-					paySlipSlot = Instantiate (paySlipSlotPrefab) as GameObject;
+					paySlipSlot = Instantiate (paySlipSlotPrefab);
 					paySlipSlot.transform.SetParent (triplePaySlipCont.transform.GetChild(0).GetChild(0), false);
 					break;
 				}
@@ -1052,7 +1051,7 @@ namespace ABC_C {
 			Debug.Log ("count: " + gameHistoryList.Count);
 			gameHistoryCont.transform.GetChild (0).GetChild (0).GetComponent<RectTransform> ().sizeDelta = new Vector2 (perhistory.x, perhistory.y * (gameHistoryList.Count + (gameHistoryList.Count * 10)));  
 			foreach (GameHistory gameHistory in gameHistoryList) {
-				GameObject historyItem = (GameObject)Instantiate (gameHistoryPrefab);
+				GameObject historyItem = Instantiate (gameHistoryPrefab);
 				historyItem.transform.SetParent (gameHistoryCont.transform.GetChild(0).GetChild(0), false);     
 				historyItem.GetComponent<RectTransform> ().sizeDelta = new Vector2 (875, 50);
 				Debug.Log (gameHistory.playedChips.ToString());
@@ -1088,7 +1087,7 @@ namespace ABC_C {
 			resultCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(perHistory.x,perHistory.y * resultHis.Count);   
 			resultCont.transform.GetChild (0).GetChild (0).GetComponent<RectTransform> ().localPosition = new Vector3 (0,0,0);
 			foreach (ResultHistory result in resultHis) {
-				GameObject resultItem = (GameObject)Instantiate (resultPrefab);
+				GameObject resultItem = Instantiate (resultPrefab);
 				resultItem.transform.SetParent (resultCont.transform.GetChild(0).GetChild(0), false);
 				resultItem.transform.Find ("Time").GetComponent<Text> ().text = result.date;
 				resultItem.transform.Find ("Result").GetComponent<Text> ().text = result.result;
@@ -1100,41 +1099,41 @@ namespace ABC_C {
 			resultLoadingPanel.SetActive (false);
 		}
 		Sprite JJResultProcess(string data){
-			string sp1 =string.Empty;
-			string sp2 =string.Empty;
+			string rank =string.Empty;
+			string suit =string.Empty;
 
 			switch (data.Substring (0, 1)) {
 			case "0":
-				sp1 = "J";
+				rank = "J";
 				break;
 			case "1":
-				sp1 = "Q";
+				rank = "Q";
 				break;
 			case "2":
-				sp1 = "K";
+				rank = "K";
 				break;
 			}
 			switch (data.Substring (1, 1)) {
 			case "0":
-				sp2 = "H";
+				suit = "H";
 				break;
 			case "1":
-				sp2 = "S";
+				suit = "S";
 				break;
 			case "2":
-				sp2 = "D";
+				suit = "D";
 				break;
 			case "3":
-				sp2 = "C";
+				suit = "C";
 				break;
 			}
-			Sprite gfbdf = null;
+			Sprite resultSprite = null;
 			foreach(Sprite sprit in resultImages){
-				if (sprit.name == (sp1 + sp2)) {
-					gfbdf = sprit;
+				if (sprit.name == (rank + suit)) {
+					resultSprite = sprit;
 				}
 			}
-			return gfbdf;
+			return resultSprite;
 		}
 
 		private void OnDestroy() {
