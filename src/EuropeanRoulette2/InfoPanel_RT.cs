@@ -162,10 +162,10 @@ namespace EuropeanRoulette2
 
 
 				string gameIdS = gameId.ToString();
-				int gameIDSS = gameIdS.Length/2;
-				string gameIdFS  =gameIdS.Substring(0,gameIDSS);
-				string gameIdSS  =gameIdS.Substring(gameIDSS,(gameIdS.Length - gameIDSS));
-				gameIdS = gameIdFS +"RT"+ gameIdSS;
+				int mid = gameIdS.Length/2;
+				string part1  =gameIdS.Substring(0,mid);
+				string part2  =gameIdS.Substring(mid,(gameIdS.Length - mid));
+				gameIdS = part1 +"RT"+ part2;
 				int correctLimit = PC - WC;
 				for (int j = 0; j < jitems[i]["bets"].Count; j++) 
 				{
@@ -236,9 +236,9 @@ namespace EuropeanRoulette2
 			System.DateTime epochStart = new System.DateTime(1970, 1, 1);
 			System.DateTime today = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day);
 			System.TimeSpan tSpan = today - epochStart;
-			string frm = tSpan.TotalMilliseconds.ToString("####");
-			string tomorrow = tSpan.TotalMilliseconds.ToString("####");
-			Debug.Log (frm + " " + tomorrow);
+			string fromDate = tSpan.TotalMilliseconds.ToString("####");
+			string toDate = tSpan.TotalMilliseconds.ToString("####");
+			Debug.Log (fromDate + " " + toDate);
 
 			infoBG.sprite = historyBG;
 			gameS.PlayMusic (Music.CHIPS);
@@ -502,8 +502,7 @@ namespace EuropeanRoulette2
 		void PrepareGameHistory()
 		{
 			ClearGameHistory(gameHistoryCont);
-			GameController userG = GameController.Instance;
-			PopulateGameHistory (userG.gameHistory);
+			PopulateGameHistory (GameController.Instance.gameHistory);
 		}
 
 		void ClearGameHistory(GameObject gameHistoryContainer)
@@ -565,13 +564,13 @@ namespace EuropeanRoulette2
 			resultCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform> ().localPosition = new Vector3 (0, 0, 0);
 			foreach (ResultHistory rH in resultHis) 
 			{
-				GameObject resulthistory  = Instantiate(resultPrefab);
-				resulthistory.transform.SetParent (resultCont.transform.GetChild(0).GetChild(0), false);
-				resulthistory.transform.Find ("Time").GetComponent<Text> ().text = rH.date;
-				resulthistory.transform.Find ("Result").GetComponent<Text> ().text = rH.result;
-				resulthistory.name = i +"R";
-				resulthistory.GetComponent<RectTransform> ().localScale = new Vector3 (1, 1, 1);
-				resulthistory.transform.localPosition = new Vector3 (0, -(i * resulthistory.GetComponent<RectTransform>().sizeDelta.y)-(i*10), 0);
+				GameObject resultItem  = Instantiate(resultPrefab);
+				resultItem.transform.SetParent (resultCont.transform.GetChild(0).GetChild(0), false);
+				resultItem.transform.Find ("Time").GetComponent<Text> ().text = rH.date;
+				resultItem.transform.Find ("Result").GetComponent<Text> ().text = rH.result;
+				resultItem.name = i +"R";
+				resultItem.GetComponent<RectTransform> ().localScale = new Vector3 (1, 1, 1);
+				resultItem.transform.localPosition = new Vector3 (0, -(i * resultItem.GetComponent<RectTransform>().sizeDelta.y)-(i*10), 0);
 				i++;
 			}
 			resultLoadingPanel.SetActive (false);

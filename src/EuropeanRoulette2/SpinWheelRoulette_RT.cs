@@ -41,7 +41,7 @@ namespace EuropeanRoulette2
                 // A draw of "37" does nothing here: no ball run and no spin.
                 if (number != "37")
                 {
-                    System.Collections.Generic.List<Vector3> path4 = new System.Collections.Generic.List<Vector3>();
+                    System.Collections.Generic.List<Vector3> pathPoints = new System.Collections.Generic.List<Vector3>();
                     ball.SetParent(transform.parent);
                     ball.SetSiblingIndex(1);
                     int winNumberIndex = 0;
@@ -59,18 +59,16 @@ namespace EuropeanRoulette2
                     // ballmovePath.Length points and the ball travels back and out again.
                     for (int i = ballmovePath.Length - 1; i > -1; i--)
                     {
-                        path4.Add(ballmovePath[i].localPosition);
+                        pathPoints.Add(ballmovePath[i].localPosition);
                     }
 
                     for (int i = 0; i < ballmovePath.Length; i++)
                     {
-                        path4.Add(ballmovePath[i].localPosition);
+                        pathPoints.Add(ballmovePath[i].localPosition);
                     }
 
-                    Debug.Log(number + " " + path4.Count + " " + gameObject.name);
-                    Vector3[] path = path4.ToArray();
-
-                    LTBezierPath ltPath = new LTBezierPath(path);
+                    Debug.Log(number + " " + pathPoints.Count + " " + gameObject.name);
+                    LTBezierPath ltPath = new LTBezierPath(pathPoints.ToArray());
                     ball.gameObject.SetActive(true);
                     // After the repeats, the ball is reparented to the winning pocket and eased to
                     // its centre over 1 s.
