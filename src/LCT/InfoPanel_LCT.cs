@@ -121,7 +121,7 @@ public class InfoPanel_LCT : MonoBehaviour {
         JsonData jd = JsonMapper.ToObject(data);
         Aptitude.GameController.Instance.gameHistory.Clear();
         totalCurrentEntry = 0;
-        JsonData jd1 = jd["data"];
+        JsonData historyData = jd["data"];
         int totalEntrys = (int)jd["totalCount"];
         totalPages = 0;
         Debug.Log(totalEntrys + " total entrys");
@@ -134,51 +134,51 @@ public class InfoPanel_LCT : MonoBehaviour {
         {
             totalPages += 1;
         }
-        for (int i = 0; i < jd1.Count; i++)
+        for (int i = 0; i < historyData.Count; i++)
         {
-            int pCs = (int)jd1[i]["playedChips"];
-            int wCs = (int)jd1[i]["winChips"];
-            int gameIdd = (int)jd1[i]["gameId"];
-            int PSV = (int)jd1[i]["bonusSpinVal"];
-            string LN = (string)jd1[i]["luckyNo"];
-            List<GameUtil.Bets> myBets = new List<GameUtil.Bets>();
-            List<GameUtil.Bets> myBets2 = new List<GameUtil.Bets>();
-            List<GameUtil.Bets> myBets3 = new List<GameUtil.Bets>();
+            int pCs = (int)historyData[i]["playedChips"];
+            int wCs = (int)historyData[i]["winChips"];
+            int gameIdd = (int)historyData[i]["gameId"];
+            int PSV = (int)historyData[i]["bonusSpinVal"];
+            string LN = (string)historyData[i]["luckyNo"];
+            List<GameUtil.Bets> singleBets = new List<GameUtil.Bets>();
+            List<GameUtil.Bets> doubleBets = new List<GameUtil.Bets>();
+            List<GameUtil.Bets> tripleBets = new List<GameUtil.Bets>();
             string gameid = gameIdd.ToString();
-            int k = gameid.Length / 2;
-            string s = gameid.Substring(0, k);
-            string s2 = gameid.Substring(k, gameid.Length - k);
-            gameid = s + "LC" + s2;
-            for (int j=0;j< jd1[i]["bets"].Count;j++)
+            int mid = gameid.Length / 2;
+            string part1 = gameid.Substring(0, mid);
+            string part2 = gameid.Substring(mid, gameid.Length - mid);
+            gameid = part1 + "LC" + part2;
+            for (int j=0;j< historyData[i]["bets"].Count;j++)
             {
-                string sNo = (string)jd1[i]["bets"][j]["seatNo"];
-                int intx = (int)jd1[i]["bets"][j]["chips"];
-                double doubx = (double)jd1[i]["bets"][j]["prize"];
-                GameUtil.Bets tempBets = new GameUtil.Bets(sNo, intx, doubx);
-                if (sNo.Length == 1) myBets.Add(tempBets);
-                else if (sNo.Length == 2) myBets2.Add(tempBets);
-                else if(sNo.Length==3) myBets3.Add(tempBets);
+                string sNo = (string)historyData[i]["bets"][j]["seatNo"];
+                int chips = (int)historyData[i]["bets"][j]["chips"];
+                double prize = (double)historyData[i]["bets"][j]["prize"];
+                GameUtil.Bets tempBets = new GameUtil.Bets(sNo, chips, prize);
+                if (sNo.Length == 1) singleBets.Add(tempBets);
+                else if (sNo.Length == 2) doubleBets.Add(tempBets);
+                else if(sNo.Length==3) tripleBets.Add(tempBets);
             }
-            myBets.Sort(delegate (GameUtil.Bets x, GameUtil.Bets y) {
+            singleBets.Sort(delegate (GameUtil.Bets x, GameUtil.Bets y) {
                 return x.seatNo.CompareTo(y.seatNo);
             });
-            myBets2.Sort(delegate (GameUtil.Bets x, GameUtil.Bets y) {
+            doubleBets.Sort(delegate (GameUtil.Bets x, GameUtil.Bets y) {
                 return x.seatNo.CompareTo(y.seatNo);
             });
-            myBets3.Sort(delegate (GameUtil.Bets x, GameUtil.Bets y) {
+            tripleBets.Sort(delegate (GameUtil.Bets x, GameUtil.Bets y) {
                 return x.seatNo.CompareTo(y.seatNo);
             });
-            List<GameUtil.GroupBets> my2Bets = new List<GameUtil.GroupBets>();
-            for(int j=0;j< jd1[i]["groupBets"].Count; j++)
+            List<GameUtil.GroupBets> groupBets = new List<GameUtil.GroupBets>();
+            for(int j=0;j< historyData[i]["groupBets"].Count; j++)
             {
-                string grn = (string)jd1[i]["groupBets"][j]["group"];
-                string sNo = (string)jd1[i]["groupBets"][j]["seatNo"];
-                int intx = (int)jd1[i]["groupBets"][j]["chips"];
-                double doubx = (double)jd1[i]["groupBets"][j]["prize"];
-                GameUtil.GroupBets tempBets = new GameUtil.GroupBets(grn,sNo, intx, doubx);
-                my2Bets.Add(tempBets);
+                string group = (string)historyData[i]["groupBets"][j]["group"];
+                string sNo = (string)historyData[i]["groupBets"][j]["seatNo"];
+                int chips = (int)historyData[i]["groupBets"][j]["chips"];
+                double prize = (double)historyData[i]["groupBets"][j]["prize"];
+                GameUtil.GroupBets tempBets = new GameUtil.GroupBets(group,sNo, chips, prize);
+                groupBets.Add(tempBets);
             }
-            GameUtil.GameHistory temp = new GameUtil.GameHistory(pCs, wCs, gameid, PSV, LN, myBets, myBets2, myBets3, my2Bets);
+            GameUtil.GameHistory temp = new GameUtil.GameHistory(pCs, wCs, gameid, PSV, LN, singleBets, doubleBets, tripleBets, groupBets);
 
             Aptitude.GameController.Instance.gameHistory.Add(temp);
 
@@ -193,8 +193,7 @@ public class InfoPanel_LCT : MonoBehaviour {
 	{
         ClearGameHistory(gameHistoryCont);
 
-		Aptitude.GameController gameC = Aptitude.GameController.Instance;            
-        PopulateGameHistory (gameC.gameHistory);
+		PopulateGameHistory (Aptitude.GameController.Instance.gameHistory);
 	}
 
 	private void ClearGameHistory(GameObject gameHistoryContainer)
@@ -209,8 +208,7 @@ public class InfoPanel_LCT : MonoBehaviour {
         if (string.IsNullOrEmpty(data)) return null;
         int sNum = int.Parse(data);
        
-        Sprite temp = gameS.numberIcons[sNum-1];
-        return temp;
+        return gameS.numberIcons[sNum-1];
     }
 
     private void PopulateGameHistory(List<GameUtil.GameHistory> gameHistoryList)

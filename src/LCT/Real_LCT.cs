@@ -16,7 +16,7 @@ namespace LCT
         public int[] pos = new int[] { 400, -500, -400, -300, -200, -100, 0, 100, 200 };
 
 
-        private int l = 0;
+        private int stopIndex = 0;
         void Start()
         {
             spin = false;
@@ -56,17 +56,17 @@ namespace LCT
 
             if (stop)
             {
-                l = luckyNum;
+                stopIndex = luckyNum;
 
-                if (transform.localPosition.y > pos[l])
+                if (transform.localPosition.y > pos[stopIndex])
                 {
-                    l = luckyNum;
+                    stopIndex = luckyNum;
                 }
 
                 spin = false;
 
 
-                LeanTween.moveY(GetComponent<RectTransform>(), pos[l], 0.75f)
+                LeanTween.moveY(GetComponent<RectTransform>(), pos[stopIndex], 0.75f)
                     .setOnComplete(() =>
                     {
                         stop = false;

@@ -361,9 +361,7 @@ namespace LCT
 
         string GameRoomName(int index)
         {
-            string gameName = "LC";
-
-            return gameName;
+            return "LC";
         }
         IEnumerator loadDataGH()
         {
@@ -463,10 +461,10 @@ namespace LCT
             gameHistory1.transform.GetChild(0).gameObject.SetActive(false);
             string date1 = gameHistory0.date;
             string date2 = gameHistory1.date;
-            string filterDate = string.Empty;
+            string url = string.Empty;
            
-            filterDate = baseURL + "gameHistoryREST/playerGames?username=" + GameController.Instance.userName + "&fromDate=" + date1 + "&toDate=" + date2;
-            WWW wwwApi = new WWW(SFSConnect.Url(filterDate));
+            url = baseURL + "gameHistoryREST/playerGames?username=" + GameController.Instance.userName + "&fromDate=" + date1 + "&toDate=" + date2;
+            WWW wwwApi = new WWW(SFSConnect.Url(url));
             StopAllCoroutines();
             StartCoroutine(loadData(wwwApi));
         }

@@ -60,9 +60,9 @@ namespace LCT
             real[1].luckyNum = luckyNo;
             real[0].luckyNum = luckyNo;
 
-            foreach (Real_LCT keyValue in real)
+            foreach (Real_LCT reel in real)
             {
-                keyValue.spin = true;
+                reel.spin = true;
             }
 
             yield return new WaitForSeconds(Random.Range(5, 6));
@@ -77,9 +77,9 @@ namespace LCT
         }
         public void ResetReals()
         {
-            foreach (Real_LCT key in real)
+            foreach (Real_LCT reel in real)
             {
-                key.Reset();
+                reel.Reset();
             }
         }
 
