@@ -349,7 +349,7 @@ namespace EuropeanRoulette2
 		{
 			ClearGameHistory(betDetailsConstant);
 			int x = 0;
-			Vector2 cCs = new Vector2(644, 50);
+			Vector2 rowSize = new Vector2(644, 50);
 			List<GameObject> allBetD = new  List<GameObject> ();
 
 			int selectedT = 0;
@@ -370,7 +370,7 @@ namespace EuropeanRoulette2
 			}
 			Debug.Log (selectedT + "selected bet");
 			betDetailsConstant.transform.GetChild(0).GetChild(0).GetComponent<RectTransform> ().sizeDelta = 
-				new Vector2 (cCs.x,cCs.y * ((GameController.Instance.gameHistory[selectedT].BetS.Count) + (GameController.Instance.gameHistory[selectedT].BetS.Count*35) + (GameController.Instance.gameHistory[selectedT].BetD.Count) + (GameController.Instance.gameHistory[selectedT].BetD.Count*35) + (GameController.Instance.gameHistory[selectedT].BetT.Count) + (GameController.Instance.gameHistory[selectedT].BetT.Count*35) + (GameController.Instance.gameHistory[selectedT].GroupBs.Count) + (GameController.Instance.gameHistory[selectedT].GroupBs.Count*35)));
+				new Vector2 (rowSize.x,rowSize.y * ((GameController.Instance.gameHistory[selectedT].BetS.Count) + (GameController.Instance.gameHistory[selectedT].BetS.Count*35) + (GameController.Instance.gameHistory[selectedT].BetD.Count) + (GameController.Instance.gameHistory[selectedT].BetD.Count*35) + (GameController.Instance.gameHistory[selectedT].BetT.Count) + (GameController.Instance.gameHistory[selectedT].BetT.Count*35) + (GameController.Instance.gameHistory[selectedT].GroupBs.Count) + (GameController.Instance.gameHistory[selectedT].GroupBs.Count*35)));
 			betDetailsConstant.transform.GetChild(0).GetChild(0).GetComponent<RectTransform> ().localPosition = new Vector3 (0, 0, 0);
 			foreach (Bets b in GameController.Instance.gameHistory[selectedT].BetS) 
 			{
@@ -518,9 +518,9 @@ namespace EuropeanRoulette2
 			playTotal = 0;
 			wonTotal = 0;
 			endPTotal = 0;
-			Vector2 cCs = new Vector2(743, 50);
+			Vector2 rowSize = new Vector2(743, 50);
 			Debug.Log ("count: " + gameHistoryList.Count);
-			gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform> ().sizeDelta = new Vector2 (cCs.x , cCs.y*(gameHistoryList.Count + (gameHistoryList.Count*10)));
+			gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform> ().sizeDelta = new Vector2 (rowSize.x , rowSize.y*(gameHistoryList.Count + (gameHistoryList.Count*10)));
 			foreach (GameHistory gH in gameHistoryList) 
 			{
 				GameObject gamehistory  = Instantiate(gameHistoryPrefab);
@@ -559,8 +559,8 @@ namespace EuropeanRoulette2
 		void PopulateResultHistory(List<ResultHistory> resultHis)
 		{
 			int i = 0;
-			Vector2 cCs = new Vector2(resultCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform> ().sizeDelta.x , 70);
-			resultCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform> ().sizeDelta = new Vector2 (cCs.x , cCs.y*(resultHis.Count));
+			Vector2 rowSize = new Vector2(resultCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform> ().sizeDelta.x , 70);
+			resultCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform> ().sizeDelta = new Vector2 (rowSize.x , rowSize.y*(resultHis.Count));
 			resultCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform> ().localPosition = new Vector3 (0, 0, 0);
 			foreach (ResultHistory rH in resultHis) 
 			{

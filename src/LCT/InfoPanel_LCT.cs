@@ -217,9 +217,9 @@ public class InfoPanel_LCT : MonoBehaviour {
 		double totalBetAmt = 0;
 		double totalRevAmt = 0;
 		double totalProfitAmt = 0;
-        Vector2 d = new Vector2(gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta.x, 50f);
+        Vector2 rowSize = new Vector2(gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta.x, 50f);
         Debug.Log("count: "+gameHistoryList.Count);
-        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(d.x,d.y*(gameHistoryList.Count+ gameHistoryList.Count*10));
+        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(rowSize.x,rowSize.y*(gameHistoryList.Count+ gameHistoryList.Count*10));
         foreach(GameUtil.GameHistory gameHistory in gameHistoryList)
 		{
 			GameObject	go = Instantiate (historyPrefab);            

@@ -195,9 +195,9 @@ namespace TWC1
                 (int)historyData[i]["endChips"];
 
 
-                List<GameUtil.Bets> IBets = new List<GameUtil.Bets>();
-                List<GameUtil.Bets> DBets = new List<GameUtil.Bets>();
-                List<GameUtil.Bets> SBets = new List<GameUtil.Bets>();
+                List<GameUtil.Bets> singleBets = new List<GameUtil.Bets>();
+                List<GameUtil.Bets> doubleBets = new List<GameUtil.Bets>();
+                List<GameUtil.Bets> tripleBets = new List<GameUtil.Bets>();
                 string gameId = gameIdd.ToString();
                 int gLen = gameId.Length / 2;
 
@@ -214,27 +214,27 @@ namespace TWC1
 
                     GameUtil.Bets b = new GameUtil.Bets(seatNo, chips, prize);
                     if (seatNo.Length == 1)
-                        IBets.Add(b);
+                        singleBets.Add(b);
                     else if (seatNo.Length == 2)
-                        DBets.Add(b);
+                        doubleBets.Add(b);
                     else if (seatNo.Length == 3)
-                        SBets.Add(b);
+                        tripleBets.Add(b);
                 }
 
-                IBets.Sort(delegate (GameUtil.Bets x, GameUtil.Bets y)
+                singleBets.Sort(delegate (GameUtil.Bets x, GameUtil.Bets y)
                 {
                     return x.seatNo.CompareTo(y.seatNo);
                 });
-                DBets.Sort(delegate (GameUtil.Bets x, GameUtil.Bets y)
+                doubleBets.Sort(delegate (GameUtil.Bets x, GameUtil.Bets y)
                 {
                     return x.seatNo.CompareTo(y.seatNo);
                 });
-                SBets.Sort(delegate (GameUtil.Bets x, GameUtil.Bets y)
+                tripleBets.Sort(delegate (GameUtil.Bets x, GameUtil.Bets y)
                 {
                     return x.seatNo.CompareTo(y.seatNo);
                 });
 
-                List<GameUtil.GroupBets> GBets = new List<GameUtil.GroupBets>();
+                List<GameUtil.GroupBets> groupBets = new List<GameUtil.GroupBets>();
 
 
 
@@ -247,11 +247,11 @@ namespace TWC1
 
                     GameUtil.GroupBets tempGB = new GameUtil.GroupBets(group, seatNo, chips, prize);
 
-                    GBets.Add(tempGB);
+                    groupBets.Add(tempGB);
                 }
 
 
-                GameUtil.GameHistory tempGH = new GameUtil.GameHistory(pCs, wCs, gameId, PSV, LN, IBets, DBets, SBets, GBets, (double)spoint, (double)ePoint, string.Empty, string.Empty);
+                GameUtil.GameHistory tempGH = new GameUtil.GameHistory(pCs, wCs, gameId, PSV, LN, singleBets, doubleBets, tripleBets, groupBets, spoint, ePoint, string.Empty, string.Empty);
 
                 GameController.Instance.gameHistory.Add(tempGH);
             }
@@ -264,8 +264,7 @@ namespace TWC1
         private void PrepareGameHistory()
         {
             ClearGameHistory(gameHistoryCont);
-            GameController gc = GameController.Instance;
-            PopulateGameHistory(gc.gameHistory);
+            PopulateGameHistory(GameController.Instance.gameHistory);
         }
 
         private void ClearGameHistory(GameObject gameHistoryContainer)
@@ -284,10 +283,10 @@ namespace TWC1
             double endPoint = 0;
 
 
-            Vector2 orgPos = new Vector2(gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta.x, 50);
+            Vector2 rowSize = new Vector2(gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta.x, 50);
 
             Debug.Log("count: " + gameHistoryList.Count);
-            gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(orgPos.x, orgPos.y * (gameHistoryList.Count + (gameHistoryList.Count * 10)));
+            gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(rowSize.x, rowSize.y * (gameHistoryList.Count + (gameHistoryList.Count * 10)));
             foreach (GameUtil.GameHistory gameHistory in gameHistoryList)
             {
                 GameObject go = Instantiate(historyPrefab);
