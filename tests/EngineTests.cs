@@ -10,7 +10,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// First-commit components run on the engine stand-in through its host entry.
+// Single components of src/ run on the engine stand-in through its host entry.
 public class EngineTests
 {
     public EngineTests() { EngineHost.Reset(); }

@@ -80,7 +80,7 @@ namespace UnityEngine
     internal static class Engine
     {
         internal const float FixedStep = 0.02f;
-        const double Epsilon = 1e-5;
+        internal const double Epsilon = 1e-5;
 
         internal static readonly List<GameObject> roots = new List<GameObject>();
         internal static readonly ReadOnlyCollection<GameObject> rootsView = roots.AsReadOnly();

@@ -118,7 +118,7 @@ namespace UnityEngine.Video
                 m_IsPrepared = true;
                 Raise(prepareCompleted);
             }
-            if (m_IsPlaying && Engine.time >= m_EndTime - 1e-5)
+            if (m_IsPlaying && Engine.time >= m_EndTime - Engine.Epsilon)
             {
                 m_IsPlaying = false;
                 Raise(loopPointReached);

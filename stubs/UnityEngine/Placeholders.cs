@@ -1,5 +1,5 @@
 // Plain stand-in for the Unity engine that lets the project's code run: no scene files exist, so AddComponent lays out
-// blank placeholders for the unset engine-object fields of a component (see /work/notes/API.md "Placeholders").
+// blank placeholders for the unset engine-object fields of a component.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
