@@ -192,15 +192,15 @@ namespace ABC_C {
 				yield break;
 			}
 			url.Dispose ();
-			JsonData data2 = JsonMapper.ToObject (data);
+			JsonData report = JsonMapper.ToObject (data);
 
 			//globalData listing
-			double pCs = (double)data2["playedChips"];
-			double wCs = (double)data2["winChips"];
-			double claimedC = (double)data2["claimedChips"];
-			double unclaimedC = (double)data2["unClaimedChips"];
-			double comm = (double)data2["stokezPoints"];
-			double ntpC = (double)data2["ntp"];
+			double pCs = (double)report["playedChips"];
+			double wCs = (double)report["winChips"];
+			double claimedC = (double)report["claimedChips"];
+			double unclaimedC = (double)report["unClaimedChips"];
+			double comm = (double)report["stokezPoints"];
+			double ntpC = (double)report["ntp"];
 			PopulateGameHistory(pCs,wCs,claimedC, unclaimedC, comm, ntpC);
 			reportViewBtn.interactable = true;
 			reportViewBtn.interactable = true;
@@ -499,7 +499,7 @@ namespace ABC_C {
 			GameController.Instance.gameHistory.Clear();
 			totalCurrentEntry = 0;
 
-			JsonData data2 = dataobj ["data"];
+			JsonData historyData = dataobj ["data"];
 			int totalEntrys = (int)dataobj ["totalCount"];
 			totalPages = 0;
 			Debug.Log(totalEntrys + " total entrys");
@@ -513,16 +513,16 @@ namespace ABC_C {
 				totalPages++;
 			}
 
-			for (int i = 0; i < data2.Count; i++) {
+			for (int i = 0; i < historyData.Count; i++) {
 				#region Receive_Data
 				//globalData listing
-				int pCs = (int)data2 [i]["playedChips"];
-				int wCs = (int)data2 [i]["winChips"];
-				int gameIdd = (int)data2 [i]["gameId"];
-				int PSV = (int)data2 [i]["bonusSpinVal"];
-				string LN = (string)data2 [i]["luckyNo"];
-				int spoint = (int)data2 [i]["startChips"];
-				int ePoint = (int)data2 [i]["endChips"];
+				int pCs = (int)historyData [i]["playedChips"];
+				int wCs = (int)historyData [i]["winChips"];
+				int gameIdd = (int)historyData [i]["gameId"];
+				int PSV = (int)historyData [i]["bonusSpinVal"];
+				string LN = (string)historyData [i]["luckyNo"];
+				int spoint = (int)historyData [i]["startChips"];
+				int ePoint = (int)historyData [i]["endChips"];
                 #endregion
 				//bets key
 				List<Bets> BS = new List<Bets>();
@@ -540,11 +540,11 @@ namespace ABC_C {
 
 				#region SORTING_BETS
 				//sorting bets 
-				for (int z = 0; z < data2 [i]["bets"].Count; z++) {
+				for (int z = 0; z < historyData [i]["bets"].Count; z++) {
 					#region inner_bets_data
-					string seatNo = (string)data2 [i]["bets"] [z]["seatNo"];
-					int chips = (int)data2 [i]["bets"] [z]["chips"];
-					double prize = (double)data2 [i]["bets"] [z]["prize"];
+					string seatNo = (string)historyData [i]["bets"] [z]["seatNo"];
+					int chips = (int)historyData [i]["bets"] [z]["chips"];
+					double prize = (double)historyData [i]["bets"] [z]["prize"];
 					#endregion
 					Bets bs = new Bets(seatNo, chips, prize);
 					if(seatNo.Length == 1){
@@ -563,12 +563,12 @@ namespace ABC_C {
 				//sorting groupBets
 				#region HALF_BET
 				List<GroupBets> GroupBets = new List<GroupBets> ();
-				for (int j = 0; j < data2 [i]["groupBets"].Count; j++) {
+				for (int j = 0; j < historyData [i]["groupBets"].Count; j++) {
 					#region inner_group_bets_data
-					string gsName = (string)data2 [i]["groupBets"] [j]["group"];
-					string seat = (string)data2 [i]["groupBets"] [j]["seatNo"];
-					int chips = (int)data2 [i]["groupBets"] [j]["chips"];
-					double prize = (double)data2 [i]["groupBets"] [j]["prize"];
+					string gsName = (string)historyData [i]["groupBets"] [j]["group"];
+					string seat = (string)historyData [i]["groupBets"] [j]["seatNo"];
+					int chips = (int)historyData [i]["groupBets"] [j]["chips"];
+					double prize = (double)historyData [i]["groupBets"] [j]["prize"];
 					#endregion
 					GroupBets gB = new GroupBets (gsName, seat, chips, prize);
 					GroupBets.Add (gB);
